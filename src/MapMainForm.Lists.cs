@@ -30,6 +30,12 @@ public sealed partial class MapMainForm
                 double.Parse(cells[4], CultureInfo.InvariantCulture), cells[2],
                 cells[5].Length == 0 ? (object)DBNull.Value : double.Parse(cells[5], CultureInfo.InvariantCulture));
         }
+        // Columns of its own, so that the grid keeps them, and their sort, when it is first shown.
+        it.AutoGenerateColumns = false;
+        foreach (DataColumn column in navData.Columns)
+        {
+            it.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = column.ColumnName, HeaderText = column.ColumnName });
+        }
         it.DataSource = navData;
         it.Sort(it.Columns[0], System.ComponentModel.ListSortDirection.Ascending);
     }

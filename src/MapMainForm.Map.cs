@@ -10,8 +10,8 @@ using Utility;
 
 public sealed partial class MapMainForm
 {
-    // The range of each zoom level, in km.
-    private static readonly double[] ZoomRanges = { 2, 5, 10, 20, 50, 100, 200 };
+    // The range of each zoom level in km: zooming in (a higher level) shows less.
+    private static readonly double[] ZoomRanges = { 200, 100, 50, 20, 10, 5, 2 };
 
     private string layerName = string.Empty;
     private bool du;

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using PerpetuumSoft.Instrumentation.Model;
 using PerpetuumSoft.Instrumentation.Windows.Forms;
@@ -14,21 +17,65 @@ internal sealed class Gps : IDisposable
 {
     public static readonly string Folder = AppDomain.CurrentDomain.BaseDirectory;
     public readonly MapMainForm Form;
+    // The simulator: a listener on a loopback port that the program connects to.
+    private readonly TcpListener simulator = new TcpListener(IPAddress.Loopback, 0);
+    private TcpClient link;
+    private StreamReader fromProgram;
+    private StreamWriter toProgram;
 
     /// <summary>Starts the program; settings are extra lines of the zoom's ini section.</summary>
     public Gps(bool keepFiles = false, params string[] settings)
     {
+        simulator.Start();
         if (!keepFiles)
         {
             File.Delete(Path.Combine(Folder, "routes.xml"));
             List<string> lines = new List<string> { "[2080219323]" };
             lines.AddRange(settings);
-            lines.AddRange(new[] { "2080223926=2", "Chart=chart.png", "Titles=2080220533", "SimPort=1", "[2080220875]", "2080220035=True" });
+            lines.AddRange(new[] { "2080223926=2", "Chart=chart.png", "Titles=2080220533", "[2080220875]", "2080220035=True" });
             File.WriteAllLines(Path.Combine(Folder, "Instrument.ini"), lines);
         }
+        Utility.IniFiles.WriteInstrumentIni("2080219323", "SimPort", ((IPEndPoint)simulator.LocalEndpoint).Port.ToString());
         Form = new MapMainForm();
         Form.Show();
         Application.DoEvents();
+    }
+
+    /// <summary>A line from the simulator to the program.</summary>
+    public void Send(string line)
+    {
+        if (link == null)
+        {
+            link = simulator.AcceptTcpClient();
+            fromProgram = new StreamReader(link.GetStream());
+            toProgram = new StreamWriter(link.GetStream()) { AutoFlush = true };
+        }
+        toProgram.WriteLine(line);
+    }
+
+    /// <summary>The next line that the program sends to the simulator.</summary>
+    public string Received()
+    {
+        link.ReceiveTimeout = 2000;
+        return fromProgram.ReadLine();
+    }
+
+    /// <summary>Puts the aircraft at a position and waits until the program has it.</summary>
+    public void At(double lat, double lon, double heading = 0)
+    {
+        Send(FormattableString.Invariant($"{lat} {lon} {heading}"));
+        Until(() => Get<double>("bv") == lat && Get<double>("bw") == lon && Get<double>("cn") == heading);
+    }
+
+    /// <summary>Runs the program's message loop until the condition holds, for ten seconds at most.</summary>
+    public void Until(Func<bool> condition)
+    {
+        for (int i = 0; i < 200 && !condition(); i++)
+        {
+            Application.DoEvents();
+            Thread.Sleep(50);
+        }
+        Assert.True(condition());
     }
 
     public string Page { get { return Get<string>("layerName"); } }
@@ -94,5 +141,10 @@ internal sealed class Gps : IDisposable
     public void Dispose()
     {
         Form.Dispose();
+        if (link != null)
+        {
+            link.Close();
+        }
+        simulator.Stop();
     }
 }

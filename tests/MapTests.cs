@@ -1,0 +1,161 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using TatukGIS.NDK;
+using TatukGIS.NDK.WinForms;
+using Utility;
+using Xunit;
+
+public class MapTests
+{
+    [Fact]
+    public void ZoomIsClampedWrittenAndRestoredAfterARestart()
+    {
+        using (Gps gps = new Gps(false, "2080223926=5"))
+        {
+            gps.Click(2080225574);
+            gps.Click(2080225574);
+            Assert.Equal(6, gps.Get<int>("cm"));
+        }
+        Assert.Equal("6", IniFiles.ReadInstrumentIni("2080219323", "2080223926", null));
+        using (Gps gps = new Gps(true))
+        {
+            Assert.Equal(6, gps.Get<int>("cm"));
+            TGIS_Extent closest = gps.Get<TGIS_ViewerWnd>("mapViewer").VisibleExtent;
+            for (int i = 0; i < 7; i++)
+            {
+                gps.Click(2080225589);
+            }
+            Assert.Equal(0, gps.Get<int>("cm"));
+            Assert.Equal(100, gps.Get<TGIS_ViewerWnd>("mapViewer").VisibleExtent.YMax / closest.YMax, 0);
+        }
+        Assert.Equal("0", IniFiles.ReadInstrumentIni("2080219323", "2080223926", null));
+    }
+
+    [Fact]
+    public void ChartTurnsNorthUpAndIsIgnoredWithoutAChart()
+    {
+        using (Gps gps = new Gps())
+        {
+            TGIS_LayerAbstract chart = gps.Get<TGIS_ViewerWnd>("mapViewer").Items[1];
+            gps.Click(2080227219);
+            Assert.False(gps.Get<bool>("ft"));
+            gps.Click(2080227123);
+            Assert.True(chart.Active);
+            Assert.True(gps.Get<bool>("ft"));
+            Assert.Equal(string.Empty, gps.Label("fa"));
+            gps.Click(2080227219);
+            Assert.True(gps.Get<bool>("ft"));
+            gps.Click(2080227123);
+            Assert.False(chart.Active);
+            Assert.Equal("2080226680", gps.Label("fa"));
+        }
+        using (Gps gps = new Gps(false, "Chart=2080219660"))
+        {
+            Assert.Equal(string.Empty, gps.Label("ew"));
+            gps.Click(2080227123);
+            Assert.False(gps.Get<TGIS_ViewerWnd>("mapViewer").Items[1].Active);
+        }
+    }
+
+    [Fact]
+    public void TrackUpTurnsTheMapAndIsRestoredAfterARestart()
+    {
+        using (Gps gps = new Gps())
+        {
+            gps.At(51.47, -0.46, 90);
+            Assert.Equal(0, gps.Get<TGIS_ViewerWnd>("mapViewer").RotationAngle);
+            gps.Click(2080227219);
+            Assert.Equal("2080226573", gps.Label("fa"));
+            Assert.Equal(90, gps.Get<TGIS_ViewerWnd>("mapViewer").RotationAngle);
+        }
+        Assert.Equal("False", IniFiles.ReadInstrumentIni("2080220875", "2080220035", null));
+        using (Gps gps = new Gps(true))
+        {
+            Assert.False(gps.Get<bool>("ft"));
+            Assert.Equal("2080226573", gps.Label("fa"));
+        }
+    }
+
+    [Fact]
+    public void CategoryLayersToggleAndTheRingCycles()
+    {
+        using (Gps gps = new Gps())
+        {
+            int[] keys = { 2080227002, 2080225619, 2080225640, 2080225537 };
+            string[] layers = { "eh", "eg", "ef", "eo" };
+            for (int i = 0; i < keys.Length; i++)
+            {
+                gps.Click(keys[i]);
+                Assert.False(gps.Get<TGIS_LayerVector>(layers[i]).Active);
+                Assert.NotEmpty(gps.Get<TGIS_LayerVector>(layers[i]).Points);
+            }
+            Assert.False(gps.Get<TGIS_LayerVector>("en").Active);
+            Assert.False(gps.Get<TGIS_LayerVector>("em").Active);
+            string[] shown = { "ei ek", "ej el", string.Empty };
+            foreach (string expected in shown)
+            {
+                gps.Click(2080226981);
+                Assert.Equal(expected, string.Join(" ", new[] { "ei", "ek", "ej", "el" }.Where(l => gps.Get<TGIS_LayerVector>(l).Active)));
+            }
+        }
+    }
+
+    [Fact]
+    public void PositionAndKeysComeFromTheSimulator()
+    {
+        using (Gps gps = new Gps())
+        {
+            gps.At(51.47, -0.46, 90);
+            gps.At(51.5, -0.4, 80);
+            TGIS_Extent extent = gps.Get<TGIS_ViewerWnd>("mapViewer").VisibleExtent;
+            Assert.Equal(51.5, (extent.YMin + extent.YMax) / 2, 3);
+            Assert.Equal(-0.4, (extent.XMin + extent.XMax) / 2, 3);
+            Assert.Equal(-0.4, gps.Get<TGIS_LayerVector>("ownShip").Points[0].Key.X);
+            gps.Send("2080225695");
+            gps.Until(() => gps.Get<int>("cm") == 3);
+        }
+    }
+
+    [Fact]
+    public void SimLinkSplitsPositionsFromKeysAndSendsCommands()
+    {
+        List<string> keys = new List<string>();
+        TcpListener simulator = new TcpListener(IPAddress.Loopback, 0);
+        simulator.Start();
+        SimLink link = new SimLink("127.0.0.1", ((IPEndPoint)simulator.LocalEndpoint).Port, keys.Add);
+        link.ud("dropped while unconnected");
+        link.Start();
+        using (TcpClient program = simulator.AcceptTcpClient())
+        {
+            StreamWriter writer = new StreamWriter(program.GetStream()) { AutoFlush = true };
+            writer.Write("1.5 -2.5 3\nK\n1 2\n");
+            for (int i = 0; i < 100 && keys.Count < 2; i++)
+            {
+                Thread.Sleep(50);
+            }
+            Assert.Equal(new[] { "K", "1 2" }, keys);
+            Assert.Equal(-2.5, link.Longitude);
+            link.ud("tune");
+            Assert.Equal("tune", new StreamReader(program.GetStream()).ReadLine());
+        }
+        link.Stop();
+        simulator.Stop();
+    }
+
+    [Fact]
+    public void IniValuesRoundTripAndMissingOnesGiveTheDefault()
+    {
+        File.Delete(Path.Combine(Gps.Folder, "Instrument.ini"));
+        Assert.Equal("d", IniFiles.ReadInstrumentIni("s", "k", "d"));
+        IniFiles.WriteInstrumentIni("s", "k", "1");
+        IniFiles.WriteInstrumentIni("t", "k", "2");
+        IniFiles.WriteInstrumentIni("s", "k", "3");
+        Assert.Equal("3", IniFiles.ReadInstrumentIni("s", "k", "d"));
+        Assert.Equal("2", IniFiles.ReadInstrumentIni("t", "k", "d"));
+        Assert.Equal("d", IniFiles.ReadInstrumentIni("t", "j", "d"));
+    }
+}
