@@ -151,13 +151,13 @@ public sealed partial class MapMainForm
     }
 
     /// <summary>A VHF frequency in MHz.</summary>
-    private static string ut(double frequency)
+    private string ut(double frequency)
     {
         return frequency.ToString("0.00", CultureInfo.InvariantCulture);
     }
 
     /// <summary>An ADF frequency in kHz.</summary>
-    private static string un(double frequency)
+    private string un(double frequency)
     {
         return frequency.ToString("0", CultureInfo.InvariantCulture);
     }
