@@ -56,9 +56,13 @@ namespace PerpetuumSoft.Instrumentation.Model
         public static void Draw(Graphics g, string text, FontStyleMode underline, Rectangle bounds)
         {
             StringFormat center = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
-            using (Font font = new Font(SystemFonts.DefaultFont, underline == FontStyleMode.Yes ? FontStyle.Underline : FontStyle.Regular))
+            Font font = SystemFonts.DefaultFont;
+            g.DrawString(text, font, Brushes.White, bounds, center);
+            if (underline == FontStyleMode.Yes)
             {
-                g.DrawString(text, font, Brushes.White, bounds, center);
+                SizeF size = g.MeasureString(text, font, bounds.Width, center);
+                float middle = bounds.X + bounds.Width / 2f, bottom = bounds.Y + (bounds.Height + size.Height) / 2f;
+                g.DrawLine(Pens.White, middle - size.Width / 2, bottom, middle + size.Width / 2, bottom);
             }
         }
     }
