@@ -126,15 +126,17 @@ public sealed partial class MapMainForm
         nearest.Columns.Add("Distance", typeof(double));
         nearest.Columns.Add("Lat", typeof(double));
         nearest.Columns.Add("Lon", typeof(double));
-        foreach (DataRow row in navData.Rows.Cast<DataRow>().Where(r => (string)r[4] == category)
-            .OrderBy(r => GeoMath.HaversineDistance(bv, bw, (double)r[2], (double)r[3])).Take(20))
+        foreach (var point in navData.Rows.Cast<DataRow>().Where(r => (string)r[4] == category)
+            .Select(r => new { Row = r, Distance = GeoMath.HaversineDistance(bv, bw, (double)r[2], (double)r[3]) })
+            .OrderBy(p => p.Distance).Take(20))
         {
+            DataRow row = point.Row;
             List<object> cells = new List<object> { row[0], row[1] };
             if (tuned)
             {
                 cells.Add(row[5]);
             }
-            cells.Add(Math.Round(GeoMath.HaversineDistance(bv, bw, (double)row[2], (double)row[3]), 1));
+            cells.Add(Math.Round(point.Distance, 1));
             cells.Add(row[2]);
             cells.Add(row[3]);
             nearest.Rows.Add(cells.ToArray());
