@@ -22,8 +22,8 @@ public sealed partial class MapMainForm : System.Windows.Forms.Form
         }
         else
         {
-            // While du is false, every command is dropped with no effect and no error.
-            if (du)
+            // While ready is false, every command is dropped with no effect and no error.
+            if (ready)
             {
                 // Each branch handles one page. A command counts as matched when either the soft
                 // button name or the key name matches, so both input paths reach the same action.
@@ -32,255 +32,255 @@ public sealed partial class MapMainForm : System.Windows.Forms.Form
                     if (button == StringResolver.GetString(2080225574) || key == StringResolver.GetString(2080225695))
                     {
                         // This steps the zoom level up by one, clamped to a range of 0 to 6
-                        // inclusive. For example, cm = 6 stays at 6, and the value 6 is still
+                        // inclusive. For example, zoomLevel = 6 stays at 6, and the value 6 is still
                         // written to the ini file and applied again. The value is written to the
-                        // ini file before cm is updated, so a restart resumes at the new level.
-                        int level = cm;
+                        // ini file before zoomLevel is updated, so a restart resumes at the new level.
+                        int level = zoomLevel;
                         level = level + 1;
                         if (level > 6)
                         {
                             level = 6;
                         }
                         IniFiles.WriteInstrumentIni(StringResolver.GetString(2080219323), StringResolver.GetString(2080223926), level.ToString());
-                        cm = level;
-                        li(level);
+                        zoomLevel = level;
+                        ApplyZoom(level);
                     }
                     else if (button == StringResolver.GetString(2080225589) || key == StringResolver.GetString(2080225696))
                     {
                         // This steps the zoom level down by one, with a floor of 0. For example,
-                        // cm = 0 stays at 0 and is rewritten.
-                        int level = cm;
+                        // zoomLevel = 0 stays at 0 and is rewritten.
+                        int level = zoomLevel;
                         level = level - 1;
                         if (level < 0)
                         {
                             level = 0;
                         }
                         IniFiles.WriteInstrumentIni(StringResolver.GetString(2080219323), StringResolver.GetString(2080223926), level.ToString());
-                        cm = level;
-                        li(level);
+                        zoomLevel = level;
+                        ApplyZoom(level);
                     }
                     else if (button == StringResolver.GetString(2080227123) || key == StringResolver.GetString(2080225717))
                     {
-                        // This layer toggle is ignored while cu equals the resolved string also
+                        // This layer toggle is ignored while chartFile equals the resolved string also
                         // tested in the orientation branch, so the two commands cannot be active
                         // at the same time.
-                        if (cu != StringResolver.GetString(2080219660))
+                        if (chartFile != StringResolver.GetString(2080219660))
                         {
-                            // The layer is taken by its fixed position 1 in mapViewer.Items. dr
+                            // The layer is taken by its fixed position 1 in mapViewer.Items. chartShown
                             // mirrors its Active flag and is used later by the orientation
                             // command.
                             TGIS_LayerAbstract layer = (TGIS_LayerAbstract)mapViewer.Items[1];
                             if (layer != null)
                             {
                                 layer.Active = !layer.Active;
-                                dr = layer.Active;
+                                chartShown = layer.Active;
                             }
                             // When the layer is hidden, the label shows one of two texts chosen by
-                            // ft. When it is shown, the label is cleared and ft is forced true.
-                            if (!dr)
+                            // northUp. When it is shown, the label is cleared and northUp is forced true.
+                            if (!chartShown)
                             {
-                                if (ft)
+                                if (northUp)
                                 {
-                                    fa.Text = StringResolver.GetString(2080226680);
+                                    leftLabel4.Text = StringResolver.GetString(2080226680);
                                 }
                                 else
                                 {
-                                    fa.Text = StringResolver.GetString(2080226573);
+                                    leftLabel4.Text = StringResolver.GetString(2080226573);
                                 }
                             }
                             else
                             {
-                                fa.Text = string.Empty;
-                                if (!ft)
+                                leftLabel4.Text = string.Empty;
+                                if (!northUp)
                                 {
-                                    ft = true;
-                                    // When the layer is shown and ft was false, the map is redrawn
+                                    northUp = true;
+                                    // When the layer is shown and northUp was false, the map is redrawn
                                     // in two passes. The first pass uses a heading of 0.0; the
-                                    // second uses cn with the trailing flag false. The orientation
+                                    // second uses aircraftHeading with the trailing flag false. The orientation
                                     // branch below uses the same two-call sequence.
-                                    li(bv, bw, 0.0d, true);
-                                    li(bv, bw, cn, true, false);
+                                    ShowPosition(aircraftLat, aircraftLon, 0.0d, true);
+                                    ShowPosition(aircraftLat, aircraftLon, aircraftHeading, true, false);
                                 }
                             }
                         }
                     }
                     else if (button == StringResolver.GetString(2080227299) || key == StringResolver.GetString(2080225349))
                     {
-                        // The underline toggle only applies while hy or hx is set. Otherwise ga
+                        // The underline toggle only applies while routeActive or directToActive is set. Otherwise readoutUnderlined
                         // and the font are left unchanged, so they cannot drift apart.
-                        if (hy || hx)
+                        if (routeActive || directToActive)
                         {
-                            ga = !ga;
-                            if (ga)
+                            readoutUnderlined = !readoutUnderlined;
+                            if (readoutUnderlined)
                             {
-                                ey.Font.Underline = FontStyleMode.Yes;
+                                leftLabel3.Font.Underline = FontStyleMode.Yes;
                             }
                             else
                             {
-                                ey.Font.Underline = FontStyleMode.No;
+                                leftLabel3.Font.Underline = FontStyleMode.No;
                             }
                         }
                     }
                     else if (button == StringResolver.GetString(2080227219) || key == StringResolver.GetString(2080225365))
                     {
-                        // Orientation can only be switched while cu holds that resolved string or
-                        // while the layer toggled above is hidden (dr false).
-                        if (cu == StringResolver.GetString(2080219660) || !dr)
+                        // Orientation can only be switched while chartFile holds that resolved string or
+                        // while the layer toggled above is hidden (chartShown false).
+                        if (chartFile == StringResolver.GetString(2080219660) || !chartShown)
                         {
-                            // The ed timer is stopped around the redraw and the ini write, then
-                            // restarted, so its tick cannot redraw the map while ft is changing.
-                            ed.Stop();
-                            if (ft)
+                            // The mapTimer is stopped around the redraw and the ini write, then
+                            // restarted, so its tick cannot redraw the map while northUp is changing.
+                            mapTimer.Stop();
+                            if (northUp)
                             {
-                                ft = false;
-                                // When ft is false, a single call draws with heading cn. When ft
-                                // is true, two calls are made: first with 0.0, then with cn and
+                                northUp = false;
+                                // When northUp is false, a single call draws with heading aircraftHeading. When northUp
+                                // is true, two calls are made: first with 0.0, then with aircraftHeading and
                                 // the trailing flag false.
-                                li(bv, bw, cn, true);
-                                fa.Text = StringResolver.GetString(2080226573);
+                                ShowPosition(aircraftLat, aircraftLon, aircraftHeading, true);
+                                leftLabel4.Text = StringResolver.GetString(2080226573);
                             }
                             else
                             {
-                                ft = true;
-                                li(bv, bw, 0.0d, true);
-                                li(bv, bw, cn, true, false);
-                                fa.Text = StringResolver.GetString(2080226680);
+                                northUp = true;
+                                ShowPosition(aircraftLat, aircraftLon, 0.0d, true);
+                                ShowPosition(aircraftLat, aircraftLon, aircraftHeading, true, false);
+                                leftLabel4.Text = StringResolver.GetString(2080226680);
                             }
-                            IniFiles.WriteInstrumentIni(StringResolver.GetString(2080220875), StringResolver.GetString(2080220035), ft.ToString());
-                            ed.Start();
+                            IniFiles.WriteInstrumentIni(StringResolver.GetString(2080220875), StringResolver.GetString(2080220035), northUp.ToString());
+                            mapTimer.Start();
                         }
                     }
                     else if (button == StringResolver.GetString(2080226981) || key == StringResolver.GetString(2080225381))
                     {
-                        // This cycles three states on each press. State 1 is neither dp nor dq.
-                        // Pressing moves to the ei/ek layers (dp), then to the ej/el layers (dq),
-                        // then back to all off. For example, off → dp → dq → off.
-                        if (!dp && !dq)
+                        // This cycles three states on each press. State 1 is neither rangeRingShown nor headingLineShown.
+                        // Pressing moves to the range ring layers (rangeRingShown), then to the heading line layers (headingLineShown),
+                        // then back to all off. For example, off → rangeRingShown → headingLineShown → off.
+                        if (!rangeRingShown && !headingLineShown)
                         {
-                            // dp is only set when ei exists. If ei is null, the state stays at
+                            // rangeRingShown is only set when rangeRingLayer exists. If rangeRingLayer is null, the state stays at
                             // "neither", and the next press tries again.
-                            if (ei != null)
+                            if (rangeRingLayer != null)
                             {
-                                ei.Active = true;
-                                dp = true;
-                                ej.Active = false;
-                                dq = false;
+                                rangeRingLayer.Active = true;
+                                rangeRingShown = true;
+                                headingLineLayer.Active = false;
+                                headingLineShown = false;
                             }
-                            if (ek != null)
+                            if (rangeRingLabelLayer != null)
                             {
-                                ek.Active = true;
-                                el.Active = false;
-                            }
-                        }
-                        else if (dp)
-                        {
-                            // This step is guarded by ej, but it also writes ei.Active.
-                            if (ej != null)
-                            {
-                                ei.Active = false;
-                                dp = false;
-                                ej.Active = true;
-                                dq = true;
-                            }
-                            if (ek != null)
-                            {
-                                ek.Active = false;
-                                el.Active = true;
+                                rangeRingLabelLayer.Active = true;
+                                headingLineLabelLayer.Active = false;
                             }
                         }
-                        else if (dq)
+                        else if (rangeRingShown)
                         {
-                            // This step writes ei and ej without a null check. It is only reached
-                            // when dq is true, and dq is only set true inside the ej != null
+                            // This step is guarded by headingLineLayer, but it also writes rangeRingLayer.Active.
+                            if (headingLineLayer != null)
+                            {
+                                rangeRingLayer.Active = false;
+                                rangeRingShown = false;
+                                headingLineLayer.Active = true;
+                                headingLineShown = true;
+                            }
+                            if (rangeRingLabelLayer != null)
+                            {
+                                rangeRingLabelLayer.Active = false;
+                                headingLineLabelLayer.Active = true;
+                            }
+                        }
+                        else if (headingLineShown)
+                        {
+                            // This step writes rangeRingLayer and headingLineLayer without a null check. It is only reached
+                            // when headingLineShown is true, and headingLineShown is only set true inside the headingLineLayer != null
                             // branch.
-                            ei.Active = false;
-                            dp = false;
-                            ej.Active = false;
-                            dq = false;
-                            if (ek != null)
+                            rangeRingLayer.Active = false;
+                            rangeRingShown = false;
+                            headingLineLayer.Active = false;
+                            headingLineShown = false;
+                            if (rangeRingLabelLayer != null)
                             {
-                                ek.Active = false;
-                                el.Active = false;
+                                rangeRingLabelLayer.Active = false;
+                                headingLineLabelLayer.Active = false;
                             }
                         }
-                        // The zoom level cm is applied again after the layer change.
-                        li(cm);
+                        // The zoomLevel is applied again after the layer change.
+                        ApplyZoom(zoomLevel);
                     }
                     else if (button == StringResolver.GetString(2080227002) || key == StringResolver.GetString(2080225394))
                     {
-                        // Each of the three layers is toggled on its own. dk ends up holding the
-                        // state of the last non-null layer, in the order eh, en, em.
-                        if (eh != null)
+                        // Each of the three layers is toggled on its own. airportsShown ends up holding the
+                        // state of the last non-null layer, in the order airportSymbolLayer, airportIdentLayer, airportNameLayer.
+                        if (airportSymbolLayer != null)
                         {
-                            eh.Active = !eh.Active;
-                            dk = eh.Active;
+                            airportSymbolLayer.Active = !airportSymbolLayer.Active;
+                            airportsShown = airportSymbolLayer.Active;
                         }
-                        if (en != null)
+                        if (airportIdentLayer != null)
                         {
-                            en.Active = !en.Active;
-                            dk = en.Active;
+                            airportIdentLayer.Active = !airportIdentLayer.Active;
+                            airportsShown = airportIdentLayer.Active;
                         }
-                        if (em != null)
+                        if (airportNameLayer != null)
                         {
-                            em.Active = !em.Active;
-                            dk = em.Active;
+                            airportNameLayer.Active = !airportNameLayer.Active;
+                            airportsShown = airportNameLayer.Active;
                         }
                     }
                     else if (button == StringResolver.GetString(2080225619) || key == StringResolver.GetString(2080225283))
                     {
-                        if (eg != null)
+                        if (vorLayer != null)
                         {
-                            eg.Active = !eg.Active;
-                            dm = eg.Active;
+                            vorLayer.Active = !vorLayer.Active;
+                            vorShown = vorLayer.Active;
                         }
                     }
                     else if (button == StringResolver.GetString(2080225640) || key == StringResolver.GetString(2080225296))
                     {
-                        if (ef != null)
+                        if (ndbLayer != null)
                         {
-                            ef.Active = !ef.Active;
-                            dl = ef.Active;
+                            ndbLayer.Active = !ndbLayer.Active;
+                            ndbShown = ndbLayer.Active;
                         }
                     }
                     else if (button == StringResolver.GetString(2080225537) || key == StringResolver.GetString(2080225313))
                     {
-                        if (eo != null)
+                        if (intersectionLayer != null)
                         {
-                            eo.Active = !eo.Active;
-                            dn = eo.Active;
+                            intersectionLayer.Active = !intersectionLayer.Active;
+                            intersectionsShown = intersectionLayer.Active;
                         }
                     }
                     else if (button == StringResolver.GetString(2080226883) || key == StringResolver.GetString(2080225342))
                     {
-                        li(StringResolver.GetString(2080226608));
+                        ShowPage(StringResolver.GetString(2080226608));
                     }
                     else if (button == StringResolver.GetString(2080226907) || key == StringResolver.GetString(2080225486))
                     {
-                        li(StringResolver.GetString(2080226422));
+                        ShowPage(StringResolver.GetString(2080226422));
                     }
                     else if (button == StringResolver.GetString(2080226931) || key == StringResolver.GetString(2080225502))
                     {
-                        li(StringResolver.GetString(2080227172));
+                        ShowPage(StringResolver.GetString(2080227172));
                     }
                     else if (button == StringResolver.GetString(2080226827) || key == StringResolver.GetString(2080225518))
                     {
-                        li(StringResolver.GetString(2080227104));
+                        ShowPage(StringResolver.GetString(2080227104));
                     }
                     else if (button == StringResolver.GetString(2080226848) || key == StringResolver.GetString(2080225535))
                     {
-                        // This clears the direct-to route only while hx is set. mg runs first,
-                        // then the labels and any underline are reset so that ga matches the font
+                        // This clears the direct-to route only while directToActive is set. ClearDirectTo runs first,
+                        // then the labels and any underline are reset so that readoutUnderlined matches the font
                         // again.
-                        if (hx)
+                        if (directToActive)
                         {
-                            mg();
-                            fg.Text = string.Empty;
-                            if (ga)
+                            ClearDirectTo();
+                            rightLabel5.Text = string.Empty;
+                            if (readoutUnderlined)
                             {
-                                ga = false;
-                                ey.Font.Underline = FontStyleMode.No;
+                                readoutUnderlined = false;
+                                leftLabel3.Font.Underline = FontStyleMode.No;
                             }
-                            ey.Text = string.Empty;
+                            leftLabel3.Text = string.Empty;
                         }
                     }
                     // The map is repainted once after any command handled on this page.
@@ -290,87 +290,87 @@ public sealed partial class MapMainForm : System.Windows.Forms.Form
                 {
                     // Both values are read before the branch is chosen. This page assumes it
                     // always has a current row when it runs.
-                    int rowIndex = it.CurrentRow.Index;
-                    int lastRow = it.BindingContext[it.DataSource].Count - 1;
+                    int rowIndex = waypointGrid.CurrentRow.Index;
+                    int lastRow = waypointGrid.BindingContext[waypointGrid.DataSource].Count - 1;
                     if (button == StringResolver.GetString(2080227243) || key == StringResolver.GetString(2080225420))
                     {
-                        li(StringResolver.GetString(2080220875));
+                        ShowPage(StringResolver.GetString(2080220875));
                     }
                     else if (button == StringResolver.GetString(2080226907) || key == StringResolver.GetString(2080225486))
                     {
-                        li(StringResolver.GetString(2080226422));
+                        ShowPage(StringResolver.GetString(2080226422));
                     }
                     else if (button == StringResolver.GetString(2080226931) || key == StringResolver.GetString(2080225502))
                     {
-                        li(StringResolver.GetString(2080227172));
+                        ShowPage(StringResolver.GetString(2080227172));
                     }
                     else if (button == StringResolver.GetString(2080226827) || key == StringResolver.GetString(2080225518))
                     {
                         // Direct-to from the selected row. Cells 2 and 3 are parsed as latitude
                         // and longitude, and cell 0 is the name. double.Parse uses the current
                         // culture and throws on text it cannot read.
-                        mg();
+                        ClearDirectTo();
                         double targetLat = 0.0d;
                         double targetLon = 0.0d;
                         string targetName = string.Empty;
-                        targetLat = double.Parse(it.Rows[rowIndex].Cells[2].FormattedValue.ToString());
-                        targetLon = double.Parse(it.Rows[rowIndex].Cells[3].FormattedValue.ToString());
-                        targetName = it.Rows[rowIndex].Cells[0].FormattedValue.ToString();
-                        cf = targetLat;
-                        cg = targetLon;
-                        ch = targetName;
-                        // The start point is the current position (bv, bw). ci is cleared before
-                        // both li calls use it. hx is set only after the route has been built.
-                        cj = bv;
-                        ck = bw;
-                        ci = string.Empty;
-                        li(ci, ch, cj, ck, cf, cg, co);
-                        li(cj, ck, cf, cg);
-                        hx = true;
-                        li(StringResolver.GetString(2080220875));
+                        targetLat = double.Parse(waypointGrid.Rows[rowIndex].Cells[2].FormattedValue.ToString());
+                        targetLon = double.Parse(waypointGrid.Rows[rowIndex].Cells[3].FormattedValue.ToString());
+                        targetName = waypointGrid.Rows[rowIndex].Cells[0].FormattedValue.ToString();
+                        directToLat = targetLat;
+                        directToLon = targetLon;
+                        directToName = targetName;
+                        // The start point is the current position (aircraftLat, aircraftLon). directFromName is cleared before
+                        // DrawDirectTo and ShowDirectToReadout use it. directToActive is set only after the route has been built.
+                        directFromLat = aircraftLat;
+                        directFromLon = aircraftLon;
+                        directFromName = string.Empty;
+                        DrawDirectTo(directFromName, directToName, directFromLat, directFromLon, directToLat, directToLon, routeLayer);
+                        ShowDirectToReadout(directFromLat, directFromLon, directToLat, directToLon);
+                        directToActive = true;
+                        ShowPage(StringResolver.GetString(2080220875));
                     }
                     else if (button == StringResolver.GetString(2080226848) || key == StringResolver.GetString(2080225535))
                     {
                         // The id and name are taken before Sort runs, because sorting can change
                         // which row is selected.
-                        string idText = it.SelectedRows[0].Cells[0].Value.ToString();
-                        string nameText = it.SelectedRows[0].Cells[1].Value.ToString();
+                        string idText = waypointGrid.SelectedRows[0].Cells[0].Value.ToString();
+                        string nameText = waypointGrid.SelectedRows[0].Cells[1].Value.ToString();
                         // This switches the sort between column 0 and column 1 and shows the
-                        // matching header marker (iy or ix). The selected row's value is searched
+                        // matching header marker (waypointsByIdentLabel or waypointsByNameLabel). The selected row's value is searched
                         // again in the new order so the cursor stays on the same point.
-                        if (it.SortedColumn == it.Columns[1])
+                        if (waypointGrid.SortedColumn == waypointGrid.Columns[1])
                         {
-                            iy.Visible = true;
-                            ix.Visible = false;
-                            it.Sort(it.Columns[0], System.ComponentModel.ListSortDirection.Ascending);
+                            waypointsByIdentLabel.Visible = true;
+                            waypointsByNameLabel.Visible = false;
+                            waypointGrid.Sort(waypointGrid.Columns[0], System.ComponentModel.ListSortDirection.Ascending);
                             if (idText != string.Empty)
                             {
-                                lr(idText);
+                                SelectByIdent(idText);
                             }
                         }
                         else
                         {
-                            iy.Visible = false;
-                            ix.Visible = true;
-                            it.Sort(it.Columns[1], System.ComponentModel.ListSortDirection.Ascending);
+                            waypointsByIdentLabel.Visible = false;
+                            waypointsByNameLabel.Visible = true;
+                            waypointGrid.Sort(waypointGrid.Columns[1], System.ComponentModel.ListSortDirection.Ascending);
                             if (nameText != string.Empty)
                             {
-                                ls(nameText);
+                                SelectByName(nameText);
                             }
                         }
                     }
                     else if (button == StringResolver.GetString(2080226873) || key == StringResolver.GetString(2080225436))
                     {
                         // This clears the typed search and the pending character, then jumps to
-                        // the nearest point within 100.0 of the position (bv, bw). An empty result
+                        // the nearest point within 100.0 of the position (aircraftLat, aircraftLon). An empty result
                         // leaves the selection where it was.
-                        iw.Text = string.Empty;
-                        kq.Text = string.Empty;
-                        ih = string.Empty;
-                        string nearest = ux(bv, bw, 100.0d);
+                        waypointSearchLabel.Text = string.Empty;
+                        waypointPendingLabel.Text = string.Empty;
+                        pendingKey = string.Empty;
+                        string nearest = FindNearest(aircraftLat, aircraftLon, 100.0d);
                         if (nearest != string.Empty)
                         {
-                            lr(nearest);
+                            SelectByIdent(nearest);
                         }
                     }
                     else if (button == StringResolver.GetString(2080225757) || key == StringResolver.GetString(2080225453))
@@ -378,51 +378,51 @@ public sealed partial class MapMainForm : System.Windows.Forms.Form
                         // Backspace removes the last typed character and searches again in the
                         // column the list is sorted by. When the text becomes empty, it falls back
                         // to the nearest-point jump, using the same 100.0 radius as above.
-                        if (iw.Text.Length > 0)
+                        if (waypointSearchLabel.Text.Length > 0)
                         {
-                            string text = iw.Text;
+                            string text = waypointSearchLabel.Text;
                             text = text.Substring(0, text.Length - 1);
-                            iw.Text = text;
-                            kq.Text = string.Empty;
-                            ih = string.Empty;
-                            if (iw.Text != string.Empty)
+                            waypointSearchLabel.Text = text;
+                            waypointPendingLabel.Text = string.Empty;
+                            pendingKey = string.Empty;
+                            if (waypointSearchLabel.Text != string.Empty)
                             {
-                                if (it.SortedColumn == it.Columns[0])
+                                if (waypointGrid.SortedColumn == waypointGrid.Columns[0])
                                 {
-                                    lr(iw.Text);
+                                    SelectByIdent(waypointSearchLabel.Text);
                                 }
                                 else
                                 {
-                                    ls(iw.Text);
+                                    SelectByName(waypointSearchLabel.Text);
                                 }
                             }
                             else
                             {
-                                string nearest = ux(bv, bw, 100.0d);
+                                string nearest = FindNearest(aircraftLat, aircraftLon, 100.0d);
                                 if (nearest != string.Empty)
                                 {
-                                    lr(nearest);
+                                    SelectByIdent(nearest);
                                 }
                             }
                         }
                     }
                     else if (button == StringResolver.GetString(2080225729) || key == StringResolver.GetString(2080225471))
                     {
-                        // The pending character in kq is committed to the search text only if one
+                        // The pending character in waypointPendingLabel is committed to the search text only if one
                         // exists. Otherwise the command does nothing.
-                        if (kq.Text != string.Empty)
+                        if (waypointPendingLabel.Text != string.Empty)
                         {
-                            iw.Text = iw.Text + kq.Text;
-                            kq.Text = string.Empty;
-                            ih = string.Empty;
+                            waypointSearchLabel.Text = waypointSearchLabel.Text + waypointPendingLabel.Text;
+                            waypointPendingLabel.Text = string.Empty;
+                            pendingKey = string.Empty;
 
-                            if (it.SortedColumn == it.Columns[0])
+                            if (waypointGrid.SortedColumn == waypointGrid.Columns[0])
                             {
-                                lr(iw.Text);
+                                SelectByIdent(waypointSearchLabel.Text);
                             }
                             else
                             {
-                                ls(iw.Text);
+                                SelectByName(waypointSearchLabel.Text);
                             }
                         }
                     }
@@ -432,97 +432,97 @@ public sealed partial class MapMainForm : System.Windows.Forms.Form
                         // binding count, so there is no wraparound.
                         if (rowIndex < lastRow)
                         {
-                            it.CurrentCell = it.Rows[rowIndex + 1].Cells[0];
+                            waypointGrid.CurrentCell = waypointGrid.Rows[rowIndex + 1].Cells[0];
                         }
                     }
                     else if (button == StringResolver.GetString(2080225782) || key == StringResolver.GetString(2080226131))
                     {
                         if (rowIndex > 0)
                         {
-                            it.CurrentCell = it.Rows[rowIndex - 1].Cells[0];
+                            waypointGrid.CurrentCell = waypointGrid.Rows[rowIndex - 1].Cells[0];
                         }
                     }
                     else
                     {
-                        // Any unmatched command goes to lj as possible character input.
-                        lj(button, key);
+                        // Any unmatched command goes to EnterCharacter as possible character input.
+                        EnterCharacter(button, key);
                     }
                 }
                 else if (page == StringResolver.GetString(2080226422))
                 {
-                    // dy is the row count of js. With dy = 0, rowIndex and lastRow stay 0, so the
+                    // routeCount is the row count of routeGrid. With routeCount = 0, rowIndex and lastRow stay 0, so the
                     // move-up and move-down commands have no effect.
                     int rowIndex = 0;
                     int lastRow = 0;
-                    if (dy > 0)
+                    if (routeCount > 0)
                     {
-                        rowIndex = js.CurrentRow.Index;
-                        lastRow = dy - 1;
+                        rowIndex = routeGrid.CurrentRow.Index;
+                        lastRow = routeCount - 1;
                     }
                     if (button == StringResolver.GetString(2080227243) || key == StringResolver.GetString(2080225420))
                     {
-                        li(StringResolver.GetString(2080220875));
+                        ShowPage(StringResolver.GetString(2080220875));
                     }
                     else if (button == StringResolver.GetString(2080226883) || key == StringResolver.GetString(2080225342))
                     {
-                        li(StringResolver.GetString(2080226608));
+                        ShowPage(StringResolver.GetString(2080226608));
                     }
                     else if (button == StringResolver.GetString(2080226931) || key == StringResolver.GetString(2080225502))
                     {
-                        li(StringResolver.GetString(2080227172));
+                        ShowPage(StringResolver.GetString(2080227172));
                     }
                     else if (button == StringResolver.GetString(2080226827) || key == StringResolver.GetString(2080225518))
                     {
-                        li(StringResolver.GetString(2080227104));
+                        ShowPage(StringResolver.GetString(2080227104));
                     }
                     else if (button == StringResolver.GetString(2080226848) || key == StringResolver.GetString(2080225535))
                     {
-                        if (dy > 0)
+                        if (routeCount > 0)
                         {
-                            lj(js.Rows[rowIndex].Cells[0].Value.ToString());
+                            DeleteRoute(routeGrid.Rows[rowIndex].Cells[0].Value.ToString());
                         }
                     }
                     else if (button == StringResolver.GetString(2080226873) || key == StringResolver.GetString(2080225436))
                     {
-                        // lr() adds an entry. The cursor then jumps to the last row, which is dy -
-                        // 1, and its id is stored in ib before the edit page opens. This relies on
-                        // lr having increased dy.
-                        lr();
-                        js.CurrentCell = js.Rows[dy - 1].Cells[0];
-                        ib = js.Rows[js.CurrentRow.Index].Cells[0].Value.ToString();
-                        li(StringResolver.GetString(2080226355));
+                        // AddRoute() adds an entry. The cursor then jumps to the last row, which is routeCount -
+                        // 1, and its id is stored in editedRouteId before the edit page opens. This relies on
+                        // AddRoute having increased routeCount.
+                        AddRoute();
+                        routeGrid.CurrentCell = routeGrid.Rows[routeCount - 1].Cells[0];
+                        editedRouteId = routeGrid.Rows[routeGrid.CurrentRow.Index].Cells[0].Value.ToString();
+                        ShowPage(StringResolver.GetString(2080226355));
                     }
                     else if (button == StringResolver.GetString(2080227038) || key == StringResolver.GetString(2080226149))
                     {
-                        if (dy > 0)
+                        if (routeCount > 0)
                         {
-                            ib = js.Rows[rowIndex].Cells[0].Value.ToString();
-                            li(StringResolver.GetString(2080226355));
+                            editedRouteId = routeGrid.Rows[rowIndex].Cells[0].Value.ToString();
+                            ShowPage(StringResolver.GetString(2080226355));
                         }
                     }
                     else if (button == StringResolver.GetString(2080225666) || key == StringResolver.GetString(2080226113))
                     {
                         if (rowIndex < lastRow)
                         {
-                            js.CurrentCell = js.Rows[rowIndex + 1].Cells[0];
-                            // After moving, fi and fg are blanked when the newly selected row is
-                            // the one already active (hy and hz match). Otherwise they show their
+                            routeGrid.CurrentCell = routeGrid.Rows[rowIndex + 1].Cells[0];
+                            // After moving, rightLabel6 and rightLabel5 are blanked when the newly selected row is
+                            // the one already active (routeActive and activeRouteId match). Otherwise they show their
                             // normal texts.
-                            if (hy && hz == js.Rows[rowIndex + 1].Cells[0].Value.ToString())
+                            if (routeActive && activeRouteId == routeGrid.Rows[rowIndex + 1].Cells[0].Value.ToString())
                             {
-                                fi.Text = string.Empty;
+                                rightLabel6.Text = string.Empty;
                             }
                             else
                             {
-                                fi.Text = StringResolver.GetString(2080226343);
+                                rightLabel6.Text = StringResolver.GetString(2080226343);
                             }
-                            if (hy && hz == js.Rows[rowIndex + 1].Cells[0].Value.ToString())
+                            if (routeActive && activeRouteId == routeGrid.Rows[rowIndex + 1].Cells[0].Value.ToString())
                             {
-                                fg.Text = string.Empty;
+                                rightLabel5.Text = string.Empty;
                             }
                             else
                             {
-                                fg.Text = StringResolver.GetString(2080226349);
+                                rightLabel5.Text = StringResolver.GetString(2080226349);
                             }
                         }
                     }
@@ -530,70 +530,70 @@ public sealed partial class MapMainForm : System.Windows.Forms.Form
                     {
                         if (rowIndex > 0)
                         {
-                            js.CurrentCell = js.Rows[rowIndex - 1].Cells[0];
-                            if (hy && hz == js.Rows[rowIndex - 1].Cells[0].Value.ToString())
+                            routeGrid.CurrentCell = routeGrid.Rows[rowIndex - 1].Cells[0];
+                            if (routeActive && activeRouteId == routeGrid.Rows[rowIndex - 1].Cells[0].Value.ToString())
                             {
-                                fi.Text = string.Empty;
+                                rightLabel6.Text = string.Empty;
                             }
                             else
                             {
-                                fi.Text = StringResolver.GetString(2080226343);
+                                rightLabel6.Text = StringResolver.GetString(2080226343);
                             }
-                            if (hy && hz == js.Rows[rowIndex - 1].Cells[0].Value.ToString())
+                            if (routeActive && activeRouteId == routeGrid.Rows[rowIndex - 1].Cells[0].Value.ToString())
                             {
-                                fg.Text = string.Empty;
+                                rightLabel5.Text = string.Empty;
                             }
                             else
                             {
-                                fg.Text = StringResolver.GetString(2080226349);
+                                rightLabel5.Text = StringResolver.GetString(2080226349);
                             }
                         }
                     }
                     else if (button == StringResolver.GetString(2080226981) || key == StringResolver.GetString(2080225381))
                     {
                         // A route can only be activated from this page when rows exist and no
-                        // route is active. The previous route is cleared by mg before the new one
-                        // is loaded and recorded in hz and ia.
-                        if (dy > 0 && !hy)
+                        // route is active. The previous route is cleared by ClearDirectTo before the new one
+                        // is loaded and recorded in activeRouteId and navigationMode.
+                        if (routeCount > 0 && !routeActive)
                         {
-                            mg();
-                            li(js.Rows[rowIndex].Cells[0].Value.ToString(), true);
-                            hz = js.Rows[rowIndex].Cells[0].Value.ToString();
-                            ia = StringResolver.GetString(2080220742);
-                            hy = true;
-                            li(StringResolver.GetString(2080220875));
+                            ClearDirectTo();
+                            DrawRoute(routeGrid.Rows[rowIndex].Cells[0].Value.ToString(), true);
+                            activeRouteId = routeGrid.Rows[rowIndex].Cells[0].Value.ToString();
+                            navigationMode = StringResolver.GetString(2080220742);
+                            routeActive = true;
+                            ShowPage(StringResolver.GetString(2080220875));
                         }
                     }
-                    else if ((button == StringResolver.GetString(2080227002) || key == StringResolver.GetString(2080225394)) && hy)
+                    else if ((button == StringResolver.GetString(2080227002) || key == StringResolver.GetString(2080225394)) && routeActive)
                     {
-                        if (ga)
+                        if (readoutUnderlined)
                         {
-                            ga = false;
-                            ey.Font.Underline = FontStyleMode.No;
+                            readoutUnderlined = false;
+                            leftLabel3.Font.Underline = FontStyleMode.No;
                         }
-                        ey.Text = string.Empty;
-                        mg();
-                        fl.Text = StringResolver.GetString(2080226314);
-                        fm.Text = string.Empty;
-                        hy = false;
-                        hz = string.Empty;
-                        ia = string.Empty;
-                        // hy was set false just above.
-                        if (hy && hz == js.Rows[rowIndex].Cells[0].Value.ToString())
+                        leftLabel3.Text = string.Empty;
+                        ClearDirectTo();
+                        leftLabel5.Text = StringResolver.GetString(2080226314);
+                        leftLabel6.Text = string.Empty;
+                        routeActive = false;
+                        activeRouteId = string.Empty;
+                        navigationMode = string.Empty;
+                        // routeActive was set false just above.
+                        if (routeActive && activeRouteId == routeGrid.Rows[rowIndex].Cells[0].Value.ToString())
                         {
-                            fi.Text = string.Empty;
-                        }
-                        else
-                        {
-                            fi.Text = StringResolver.GetString(2080226343);
-                        }
-                        if (hy && hz == js.Rows[rowIndex].Cells[0].Value.ToString())
-                        {
-                            fg.Text = string.Empty;
+                            rightLabel6.Text = string.Empty;
                         }
                         else
                         {
-                            fg.Text = StringResolver.GetString(2080226349);
+                            rightLabel6.Text = StringResolver.GetString(2080226343);
+                        }
+                        if (routeActive && activeRouteId == routeGrid.Rows[rowIndex].Cells[0].Value.ToString())
+                        {
+                            rightLabel5.Text = string.Empty;
+                        }
+                        else
+                        {
+                            rightLabel5.Text = StringResolver.GetString(2080226349);
                         }
                     }
                 }
@@ -601,61 +601,61 @@ public sealed partial class MapMainForm : System.Windows.Forms.Form
                 {
                     int rowIndex = 0;
                     int lastRow = 0;
-                    if (dz > 0)
+                    if (legCount > 0)
                     {
-                        rowIndex = jx.CurrentRow.Index;
-                        lastRow = dz - 1;
+                        rowIndex = legGrid.CurrentRow.Index;
+                        lastRow = legCount - 1;
                     }
                     if (button == StringResolver.GetString(2080226907) || key == StringResolver.GetString(2080225486))
                     {
-                        // Leaving the edit page passes ib to lm and then clears it. The list page
-                        // reads ib again only after setting it.
-                        lm(ib);
-                        ib = string.Empty;
-                        li(StringResolver.GetString(2080226422));
+                        // Leaving the edit page passes editedRouteId to SelectRoute and then clears it. The list page
+                        // reads editedRouteId again only after setting it.
+                        SelectRoute(editedRouteId);
+                        editedRouteId = string.Empty;
+                        ShowPage(StringResolver.GetString(2080226422));
                     }
                     else if (button == StringResolver.GetString(2080226848) || key == StringResolver.GetString(2080225535))
                     {
-                        if (dz > 0)
+                        if (legCount > 0)
                         {
-                            // Cell 7 and cell 0 of the selected leg are passed to li, with cell 7
+                            // Cell 7 and cell 0 of the selected leg are passed to DeleteLeg, with cell 7
                             // first.
-                            li(jx.Rows[rowIndex].Cells[7].Value.ToString(), jx.Rows[rowIndex].Cells[0].Value.ToString());
+                            DeleteLeg(legGrid.Rows[rowIndex].Cells[7].Value.ToString(), legGrid.Rows[rowIndex].Cells[0].Value.ToString());
                         }
                     }
                     else if (button == StringResolver.GetString(2080226873) || key == StringResolver.GetString(2080225436))
                     {
-                        // dv records which mode the point picker was opened in. For insert, ic is
+                        // pickerMode records which mode the point picker was opened in. For insert, insertAfterLeg is
                         // the 1-based position just after the current leg. For example, row 2
                         // gives "3". An empty route uses a fixed resolved string.
-                        dv = StringResolver.GetString(2080226464);
-                        if (dz > 0)
+                        pickerMode = StringResolver.GetString(2080226464);
+                        if (legCount > 0)
                         {
-                            ic = (rowIndex + 1).ToString();
+                            insertAfterLeg = (rowIndex + 1).ToString();
                         }
                         else
                         {
-                            ic = StringResolver.GetString(2080220430);
+                            insertAfterLeg = StringResolver.GetString(2080220430);
                         }
-                        li(StringResolver.GetString(2080226520));
+                        ShowPage(StringResolver.GetString(2080226520));
                     }
                     else if (button == StringResolver.GetString(2080227038) || key == StringResolver.GetString(2080226149))
                     {
-                        dv = StringResolver.GetString(2080224799);
-                        li(StringResolver.GetString(2080226520));
+                        pickerMode = StringResolver.GetString(2080224799);
+                        ShowPage(StringResolver.GetString(2080226520));
                     }
                     else if (button == StringResolver.GetString(2080225666) || key == StringResolver.GetString(2080226113))
                     {
                         if (rowIndex < lastRow)
                         {
-                            jx.CurrentCell = jx.Rows[rowIndex + 1].Cells[0];
+                            legGrid.CurrentCell = legGrid.Rows[rowIndex + 1].Cells[0];
                         }
                     }
                     else if (button == StringResolver.GetString(2080225782) || key == StringResolver.GetString(2080226131))
                     {
                         if (rowIndex > 0)
                         {
-                            jx.CurrentCell = jx.Rows[rowIndex - 1].Cells[0];
+                            legGrid.CurrentCell = legGrid.Rows[rowIndex - 1].Cells[0];
                         }
                     }
                 }
@@ -663,163 +663,163 @@ public sealed partial class MapMainForm : System.Windows.Forms.Form
                 {
                     int rowIndex = 0;
                     int lastRow = 0;
-                    // The filter follows which of kh or ki is visible, so each list reload keeps
+                    // The filter follows which of pointsByNameLabel or pointsByIdentLabel is visible, so each list reload keeps
                     // the current sort mode.
                     string filter = StringResolver.GetString(2080227167);
-                    if (kh.Visible)
+                    if (pointsByNameLabel.Visible)
                     {
                         filter = StringResolver.GetString(2080226162);
                     }
-                    if (dx > 0)
+                    if (pointCount > 0)
                     {
-                        rowIndex = kj.CurrentRow.Index;
-                        lastRow = dx - 1;
+                        rowIndex = pointGrid.CurrentRow.Index;
+                        lastRow = pointCount - 1;
                     }
                     if (button == StringResolver.GetString(2080227243) || key == StringResolver.GetString(2080225420))
                     {
-                        // These four commands pick the point category shown in ko and reload the
+                        // These four commands pick the point category shown in categoryLabel and reload the
                         // list with the same filter.
-                        ko.Text = StringResolver.GetString(2080226602);
-                        ln(ko.Text, filter);
+                        categoryLabel.Text = StringResolver.GetString(2080226602);
+                        ListPoints(categoryLabel.Text, filter);
                     }
                     else if (button == StringResolver.GetString(2080226883) || key == StringResolver.GetString(2080225342))
                     {
-                        ko.Text = StringResolver.GetString(2080219984);
-                        ln(ko.Text, filter);
+                        categoryLabel.Text = StringResolver.GetString(2080219984);
+                        ListPoints(categoryLabel.Text, filter);
                     }
                     else if (button == StringResolver.GetString(2080226907) || key == StringResolver.GetString(2080225486))
                     {
-                        ko.Text = StringResolver.GetString(2080220006);
-                        ln(ko.Text, filter);
+                        categoryLabel.Text = StringResolver.GetString(2080220006);
+                        ListPoints(categoryLabel.Text, filter);
                     }
                     else if (button == StringResolver.GetString(2080226931) || key == StringResolver.GetString(2080225502))
                     {
-                        ko.Text = StringResolver.GetString(2080219978);
-                        ln(ko.Text, filter);
+                        categoryLabel.Text = StringResolver.GetString(2080219978);
+                        ListPoints(categoryLabel.Text, filter);
                     }
                     else if (button == StringResolver.GetString(2080226827) || key == StringResolver.GetString(2080225518))
                     {
-                        // The route is only saved when ff is non-empty. lk, ln and ll then run on
-                        // ib in that order before the edit page is shown again.
-                        if (ff.Text != string.Empty)
+                        // The route is only saved when rightLabel4 is non-empty. ComputeLegs, ListLegs and SaveRoute then run on
+                        // editedRouteId in that order before the edit page is shown again.
+                        if (rightLabel4.Text != string.Empty)
                         {
-                            lk(ib);
-                            ln(ib);
-                            ll(ib);
-                            li(StringResolver.GetString(2080226355));
+                            ComputeLegs(editedRouteId);
+                            ListLegs(editedRouteId);
+                            SaveRoute(editedRouteId);
+                            ShowPage(StringResolver.GetString(2080226355));
                         }
                     }
                     else if (button == StringResolver.GetString(2080226848) || key == StringResolver.GetString(2080225535))
                     {
-                        // This flips between the kh and ki views and the matching filter. Both
+                        // This flips between the pointsByNameLabel and pointsByIdentLabel views and the matching filter. Both
                         // search fields are cleared so the new list is not narrowed by the old
                         // text.
-                        if (kh.Visible)
+                        if (pointsByNameLabel.Visible)
                         {
-                            ki.Visible = true;
-                            kh.Visible = false;
+                            pointsByIdentLabel.Visible = true;
+                            pointsByNameLabel.Visible = false;
                             filter = StringResolver.GetString(2080227167);
                         }
                         else
                         {
-                            ki.Visible = false;
-                            kh.Visible = true;
+                            pointsByIdentLabel.Visible = false;
+                            pointsByNameLabel.Visible = true;
                             filter = StringResolver.GetString(2080226162);
                         }
-                        kp.Text = string.Empty;
-                        kr.Text = string.Empty;
-                        ln(ko.Text, filter);
+                        pointSearchLabel.Text = string.Empty;
+                        pointPendingLabel.Text = string.Empty;
+                        ListPoints(categoryLabel.Text, filter);
                     }
                     else if (button == StringResolver.GetString(2080226873) || key == StringResolver.GetString(2080225436))
                     {
-                        kp.Text = string.Empty;
-                        kr.Text = string.Empty;
-                        ih = string.Empty;
-                        ln(ko.Text, filter);
+                        pointSearchLabel.Text = string.Empty;
+                        pointPendingLabel.Text = string.Empty;
+                        pendingKey = string.Empty;
+                        ListPoints(categoryLabel.Text, filter);
                     }
                     else if (button == StringResolver.GetString(2080225757) || key == StringResolver.GetString(2080225453))
                     {
-                        if (kp.Text.Length > 0)
+                        if (pointSearchLabel.Text.Length > 0)
                         {
-                            string text = kp.Text;
+                            string text = pointSearchLabel.Text;
                             text = text.Substring(0, text.Length - 1);
-                            kp.Text = text;
-                            kr.Text = string.Empty;
-                            ih = string.Empty;
-                            ln(ko.Text, filter);
+                            pointSearchLabel.Text = text;
+                            pointPendingLabel.Text = string.Empty;
+                            pendingKey = string.Empty;
+                            ListPoints(categoryLabel.Text, filter);
                         }
                     }
                     else if (button == StringResolver.GetString(2080225729) || key == StringResolver.GetString(2080225471))
                     {
-                        kp.Text = kp.Text + kr.Text;
-                        kr.Text = string.Empty;
-                        ih = string.Empty;
-                        ln(ko.Text, filter);
+                        pointSearchLabel.Text = pointSearchLabel.Text + pointPendingLabel.Text;
+                        pointPendingLabel.Text = string.Empty;
+                        pendingKey = string.Empty;
+                        ListPoints(categoryLabel.Text, filter);
                     }
                     else if (button == StringResolver.GetString(2080227038) || key == StringResolver.GetString(2080226149))
                     {
-                        // fi.Text decides the mode. With one resolved text, the selected point is
-                        // appended to route ib. With the other, it is inserted at position ic.
+                        // rightLabel6.Text decides the mode. With one resolved text, the selected point is
+                        // appended to route editedRouteId. With the other, it is inserted at position insertAfterLeg.
                         // Cell 0 is used as the identifier unless it is empty, in which case cell
                         // 1 is used. Cells 2 and 3 are passed along as given.
-                        if (fi.Text == StringResolver.GetString(2080226508))
+                        if (rightLabel6.Text == StringResolver.GetString(2080226508))
                         {
-                            if (dx > 0)
+                            if (pointCount > 0)
                             {
-                                if (kj.CurrentRow.Cells[0].Value.ToString() != string.Empty)
+                                if (pointGrid.CurrentRow.Cells[0].Value.ToString() != string.Empty)
                                 {
-                                    li(ib, kj.CurrentRow.Cells[0].Value.ToString(), kj.CurrentRow.Cells[2].Value.ToString(), kj.CurrentRow.Cells[3].Value.ToString());
+                                    AppendLeg(editedRouteId, pointGrid.CurrentRow.Cells[0].Value.ToString(), pointGrid.CurrentRow.Cells[2].Value.ToString(), pointGrid.CurrentRow.Cells[3].Value.ToString());
                                 }
                                 else
                                 {
-                                    li(ib, kj.CurrentRow.Cells[1].Value.ToString(), kj.CurrentRow.Cells[2].Value.ToString(), kj.CurrentRow.Cells[3].Value.ToString());
+                                    AppendLeg(editedRouteId, pointGrid.CurrentRow.Cells[1].Value.ToString(), pointGrid.CurrentRow.Cells[2].Value.ToString(), pointGrid.CurrentRow.Cells[3].Value.ToString());
                                 }
-                                kp.Text = string.Empty;
-                                kr.Text = string.Empty;
-                                ln(ko.Text, filter);
+                                pointSearchLabel.Text = string.Empty;
+                                pointPendingLabel.Text = string.Empty;
+                                ListPoints(categoryLabel.Text, filter);
                             }
                         }
-                        else if (fi.Text == StringResolver.GetString(2080226514))
+                        else if (rightLabel6.Text == StringResolver.GetString(2080226514))
                         {
-                            if (dx > 0)
+                            if (pointCount > 0)
                             {
-                                if (kj.CurrentRow.Cells[0].Value.ToString() != string.Empty)
+                                if (pointGrid.CurrentRow.Cells[0].Value.ToString() != string.Empty)
                                 {
-                                    li(ib, ic, kj.CurrentRow.Cells[0].Value.ToString(), kj.CurrentRow.Cells[2].Value.ToString(), kj.CurrentRow.Cells[3].Value.ToString());
+                                    InsertLeg(editedRouteId, insertAfterLeg, pointGrid.CurrentRow.Cells[0].Value.ToString(), pointGrid.CurrentRow.Cells[2].Value.ToString(), pointGrid.CurrentRow.Cells[3].Value.ToString());
                                 }
                                 else
                                 {
-                                    li(ib, ic, kj.CurrentRow.Cells[1].Value.ToString(), kj.CurrentRow.Cells[2].Value.ToString(), kj.CurrentRow.Cells[3].Value.ToString());
+                                    InsertLeg(editedRouteId, insertAfterLeg, pointGrid.CurrentRow.Cells[1].Value.ToString(), pointGrid.CurrentRow.Cells[2].Value.ToString(), pointGrid.CurrentRow.Cells[3].Value.ToString());
                                 }
-                                kp.Text = string.Empty;
-                                kr.Text = string.Empty;
-                                ln(ko.Text, filter);
+                                pointSearchLabel.Text = string.Empty;
+                                pointPendingLabel.Text = string.Empty;
+                                ListPoints(categoryLabel.Text, filter);
                             }
                             // In insert mode, the route is saved and the edit page reopened even
-                            // when dx is 0 and nothing was inserted.
-                            lk(ib);
-                            ln(ib);
-                            ll(ib);
-                            li(StringResolver.GetString(2080226355));
+                            // when pointCount is 0 and nothing was inserted.
+                            ComputeLegs(editedRouteId);
+                            ListLegs(editedRouteId);
+                            SaveRoute(editedRouteId);
+                            ShowPage(StringResolver.GetString(2080226355));
                         }
                     }
                     else if (button == StringResolver.GetString(2080225666) || key == StringResolver.GetString(2080226113))
                     {
                         if (rowIndex < lastRow)
                         {
-                            kj.CurrentCell = kj.Rows[rowIndex + 1].Cells[0];
+                            pointGrid.CurrentCell = pointGrid.Rows[rowIndex + 1].Cells[0];
                         }
                     }
                     else if (button == StringResolver.GetString(2080225782) || key == StringResolver.GetString(2080226131))
                     {
                         if (rowIndex > 0)
                         {
-                            kj.CurrentCell = kj.Rows[rowIndex - 1].Cells[0];
+                            pointGrid.CurrentCell = pointGrid.Rows[rowIndex - 1].Cells[0];
                         }
                     }
                     else
                     {
-                        lj(button, key);
+                        EnterCharacter(button, key);
                     }
                 }
                 else if (page == StringResolver.GetString(2080227104))
@@ -827,227 +827,227 @@ public sealed partial class MapMainForm : System.Windows.Forms.Form
                     int rowIndex = 0;
                     int lastRow = 0;
                     string filter = StringResolver.GetString(2080227167);
-                    if (kh.Visible)
+                    if (pointsByNameLabel.Visible)
                     {
                         filter = StringResolver.GetString(2080226162);
                     }
                     // This is the same list logic as the picker page. The only difference is that
-                    // the direct-to command below needs ff and a selected row.
-                    if (dx > 0)
+                    // the direct-to command below needs rightLabel4 and a selected row.
+                    if (pointCount > 0)
                     {
-                        rowIndex = kj.CurrentRow.Index;
-                        lastRow = dx - 1;
+                        rowIndex = pointGrid.CurrentRow.Index;
+                        lastRow = pointCount - 1;
                     }
                     if (button == StringResolver.GetString(2080227243) || key == StringResolver.GetString(2080225420))
                     {
-                        ko.Text = StringResolver.GetString(2080226602);
-                        ln(ko.Text, filter);
+                        categoryLabel.Text = StringResolver.GetString(2080226602);
+                        ListPoints(categoryLabel.Text, filter);
                     }
                     else if (button == StringResolver.GetString(2080226883) || key == StringResolver.GetString(2080225342))
                     {
-                        ko.Text = StringResolver.GetString(2080219984);
-                        ln(ko.Text, filter);
+                        categoryLabel.Text = StringResolver.GetString(2080219984);
+                        ListPoints(categoryLabel.Text, filter);
                     }
                     else if (button == StringResolver.GetString(2080226907) || key == StringResolver.GetString(2080225486))
                     {
-                        ko.Text = StringResolver.GetString(2080220006);
-                        ln(ko.Text, filter);
+                        categoryLabel.Text = StringResolver.GetString(2080220006);
+                        ListPoints(categoryLabel.Text, filter);
                     }
                     else if (button == StringResolver.GetString(2080226931) || key == StringResolver.GetString(2080225502))
                     {
-                        ko.Text = StringResolver.GetString(2080219978);
-                        ln(ko.Text, filter);
+                        categoryLabel.Text = StringResolver.GetString(2080219978);
+                        ListPoints(categoryLabel.Text, filter);
                     }
                     else if (button == StringResolver.GetString(2080226827) || key == StringResolver.GetString(2080225518))
                     {
-                        if (ff.Text != string.Empty)
+                        if (rightLabel4.Text != string.Empty)
                         {
-                            mg();
+                            ClearDirectTo();
                             double targetLat = 0.0d;
                             double targetLon = 0.0d;
                             string targetName = string.Empty;
-                            // Direct-to only runs when a row is selected. mg has already cleared
+                            // Direct-to only runs when a row is selected. ClearDirectTo has already cleared
                             // the previous route at this point even if no row is selected.
-                            if (kj.SelectedRows.Count > 0)
+                            if (pointGrid.SelectedRows.Count > 0)
                             {
-                                targetLat = double.Parse(kj.CurrentRow.Cells[2].Value.ToString());
-                                targetLon = double.Parse(kj.CurrentRow.Cells[3].Value.ToString());
-                                targetName = kj.CurrentRow.Cells[0].Value.ToString();
-                                cf = targetLat;
-                                cg = targetLon;
-                                ch = targetName;
-                                cj = bv;
-                                ck = bw;
-                                ci = string.Empty;
-                                li(ci, ch, cj, ck, cf, cg, co);
-                                li(cj, ck, cf, cg);
-                                hx = true;
-                                li(StringResolver.GetString(2080220875));
+                                targetLat = double.Parse(pointGrid.CurrentRow.Cells[2].Value.ToString());
+                                targetLon = double.Parse(pointGrid.CurrentRow.Cells[3].Value.ToString());
+                                targetName = pointGrid.CurrentRow.Cells[0].Value.ToString();
+                                directToLat = targetLat;
+                                directToLon = targetLon;
+                                directToName = targetName;
+                                directFromLat = aircraftLat;
+                                directFromLon = aircraftLon;
+                                directFromName = string.Empty;
+                                DrawDirectTo(directFromName, directToName, directFromLat, directFromLon, directToLat, directToLon, routeLayer);
+                                ShowDirectToReadout(directFromLat, directFromLon, directToLat, directToLon);
+                                directToActive = true;
+                                ShowPage(StringResolver.GetString(2080220875));
                             }
                         }
                     }
                     else if (button == StringResolver.GetString(2080226848) || key == StringResolver.GetString(2080225535))
                     {
-                        if (kh.Visible)
+                        if (pointsByNameLabel.Visible)
                         {
-                            ki.Visible = true;
-                            kh.Visible = false;
+                            pointsByIdentLabel.Visible = true;
+                            pointsByNameLabel.Visible = false;
                             filter = StringResolver.GetString(2080227167);
                         }
                         else
                         {
-                            ki.Visible = false;
-                            kh.Visible = true;
+                            pointsByIdentLabel.Visible = false;
+                            pointsByNameLabel.Visible = true;
                             filter = StringResolver.GetString(2080226162);
                         }
-                        kp.Text = string.Empty;
-                        kr.Text = string.Empty;
-                        ln(ko.Text, filter);
+                        pointSearchLabel.Text = string.Empty;
+                        pointPendingLabel.Text = string.Empty;
+                        ListPoints(categoryLabel.Text, filter);
                     }
                     else if (button == StringResolver.GetString(2080226873) || key == StringResolver.GetString(2080225436))
                     {
-                        kp.Text = string.Empty;
-                        kr.Text = string.Empty;
-                        ih = string.Empty;
-                        ln(ko.Text, filter);
+                        pointSearchLabel.Text = string.Empty;
+                        pointPendingLabel.Text = string.Empty;
+                        pendingKey = string.Empty;
+                        ListPoints(categoryLabel.Text, filter);
                     }
                     else if (button == StringResolver.GetString(2080225757) || key == StringResolver.GetString(2080225453))
                     {
-                        if (kp.Text.Length > 0)
+                        if (pointSearchLabel.Text.Length > 0)
                         {
-                            string text = kp.Text;
+                            string text = pointSearchLabel.Text;
                             text = text.Substring(0, text.Length - 1);
-                            kp.Text = text;
-                            kr.Text = string.Empty;
-                            ih = string.Empty;
-                            ln(ko.Text, filter);
+                            pointSearchLabel.Text = text;
+                            pointPendingLabel.Text = string.Empty;
+                            pendingKey = string.Empty;
+                            ListPoints(categoryLabel.Text, filter);
                         }
                     }
                     else if (button == StringResolver.GetString(2080225729) || key == StringResolver.GetString(2080225471))
                     {
-                        kp.Text = kp.Text + kr.Text;
-                        kr.Text = string.Empty;
-                        ih = string.Empty;
-                        ln(ko.Text, filter);
+                        pointSearchLabel.Text = pointSearchLabel.Text + pointPendingLabel.Text;
+                        pointPendingLabel.Text = string.Empty;
+                        pendingKey = string.Empty;
+                        ListPoints(categoryLabel.Text, filter);
                     }
                     else if (button == StringResolver.GetString(2080227038) || key == StringResolver.GetString(2080226149))
                     {
-                        li(StringResolver.GetString(2080220875));
+                        ShowPage(StringResolver.GetString(2080220875));
                     }
                     else if (button == StringResolver.GetString(2080225666) || key == StringResolver.GetString(2080226113))
                     {
                         if (rowIndex < lastRow)
                         {
-                            kj.CurrentCell = kj.Rows[rowIndex + 1].Cells[0];
+                            pointGrid.CurrentCell = pointGrid.Rows[rowIndex + 1].Cells[0];
                         }
                     }
                     else if (button == StringResolver.GetString(2080225782) || key == StringResolver.GetString(2080226131))
                     {
                         if (rowIndex > 0)
                         {
-                            kj.CurrentCell = kj.Rows[rowIndex - 1].Cells[0];
+                            pointGrid.CurrentCell = pointGrid.Rows[rowIndex - 1].Cells[0];
                         }
                     }
                     else
                     {
-                        lj(button, key);
+                        EnterCharacter(button, key);
                     }
                 }
                 else if (page == StringResolver.GetString(2080227172))
                 {
                     int rowIndex = 0;
-                    // dw is the row count of the nearest list. lastRow is -1 when the list is
-                    // empty, and then rowIndex stays 0. Only one of iz and ja is visible at a
+                    // nearestCount is the row count of the nearest list. lastRow is -1 when the list is
+                    // empty, and then rowIndex stays 0. Only one of nearestGrid and nearestFrequencyGrid is visible at a
                     // time, and that one supplies the row.
-                    int lastRow = dw - 1;
+                    int lastRow = nearestCount - 1;
                     if (lastRow > -1)
                     {
-                        if (iz.Visible)
+                        if (nearestGrid.Visible)
                         {
-                            rowIndex = iz.CurrentRow.Index;
+                            rowIndex = nearestGrid.CurrentRow.Index;
                         }
-                        else if (ja.Visible)
+                        else if (nearestFrequencyGrid.Visible)
                         {
-                            rowIndex = ja.CurrentRow.Index;
+                            rowIndex = nearestFrequencyGrid.CurrentRow.Index;
                         }
                     }
                     if (button == StringResolver.GetString(2080227243) || key == StringResolver.GetString(2080225420))
                     {
-                        li(StringResolver.GetString(2080220875));
+                        ShowPage(StringResolver.GetString(2080220875));
                     }
                     else if (button == StringResolver.GetString(2080226883) || key == StringResolver.GetString(2080225342))
                     {
-                        li(StringResolver.GetString(2080226608));
+                        ShowPage(StringResolver.GetString(2080226608));
                     }
                     else if (button == StringResolver.GetString(2080226907) || key == StringResolver.GetString(2080225486))
                     {
-                        li(StringResolver.GetString(2080226422));
+                        ShowPage(StringResolver.GetString(2080226422));
                     }
                     else if (button == StringResolver.GetString(2080226827) || key == StringResolver.GetString(2080225518))
                     {
-                        mg();
+                        ClearDirectTo();
                         double targetLat = 0.0d;
                         double targetLon = 0.0d;
                         string targetName = string.Empty;
                         bool found = false;
-                        if (iz.Visible)
+                        if (nearestGrid.Visible)
                         {
-                            if (iz.Rows.Count > 0)
+                            if (nearestGrid.Rows.Count > 0)
                             {
-                                // In iz, latitude and longitude are in cells 3 and 4. In ja, they
+                                // In nearestGrid, latitude and longitude are in cells 3 and 4. In nearestFrequencyGrid, they
                                 // are in cells 4 and 5, and the name falls back to cell 1 when
                                 // cell 0 is empty.
-                                targetLat = double.Parse(iz.Rows[rowIndex].Cells[3].FormattedValue.ToString());
-                                targetLon = double.Parse(iz.Rows[rowIndex].Cells[4].FormattedValue.ToString());
-                                targetName = iz.Rows[rowIndex].Cells[0].FormattedValue.ToString();
+                                targetLat = double.Parse(nearestGrid.Rows[rowIndex].Cells[3].FormattedValue.ToString());
+                                targetLon = double.Parse(nearestGrid.Rows[rowIndex].Cells[4].FormattedValue.ToString());
+                                targetName = nearestGrid.Rows[rowIndex].Cells[0].FormattedValue.ToString();
                                 found = true;
                             }
                         }
-                        else if (ja.Visible)
+                        else if (nearestFrequencyGrid.Visible)
                         {
-                            if (ja.Rows.Count > 0)
+                            if (nearestFrequencyGrid.Rows.Count > 0)
                             {
-                                targetLat = double.Parse(ja.Rows[rowIndex].Cells[4].FormattedValue.ToString());
-                                targetLon = double.Parse(ja.Rows[rowIndex].Cells[5].FormattedValue.ToString());
-                                if (ja.Rows[rowIndex].Cells[0].FormattedValue.ToString() != string.Empty)
+                                targetLat = double.Parse(nearestFrequencyGrid.Rows[rowIndex].Cells[4].FormattedValue.ToString());
+                                targetLon = double.Parse(nearestFrequencyGrid.Rows[rowIndex].Cells[5].FormattedValue.ToString());
+                                if (nearestFrequencyGrid.Rows[rowIndex].Cells[0].FormattedValue.ToString() != string.Empty)
                                 {
-                                    targetName = ja.Rows[rowIndex].Cells[0].FormattedValue.ToString();
+                                    targetName = nearestFrequencyGrid.Rows[rowIndex].Cells[0].FormattedValue.ToString();
                                 }
                                 else
                                 {
-                                    targetName = ja.Rows[rowIndex].Cells[1].FormattedValue.ToString();
+                                    targetName = nearestFrequencyGrid.Rows[rowIndex].Cells[1].FormattedValue.ToString();
                                 }
                                 found = true;
                             }
                         }
                         // The route is only set when a row was found. The page still returns to
-                        // the map afterwards, and mg has already run, so an empty list leaves no
+                        // the map afterwards, and ClearDirectTo has already run, so an empty list leaves no
                         // active route.
                         if (found)
                         {
-                            cf = targetLat;
-                            cg = targetLon;
-                            ch = targetName;
-                            cj = bv;
-                            ck = bw;
-                            ci = string.Empty;
-                            li(ci, ch, cj, ck, cf, cg, co);
-                            li(cj, ck, cf, cg);
-                            hx = true;
+                            directToLat = targetLat;
+                            directToLon = targetLon;
+                            directToName = targetName;
+                            directFromLat = aircraftLat;
+                            directFromLon = aircraftLon;
+                            directFromName = string.Empty;
+                            DrawDirectTo(directFromName, directToName, directFromLat, directFromLon, directToLat, directToLon, routeLayer);
+                            ShowDirectToReadout(directFromLat, directFromLon, directToLat, directToLon);
+                            directToActive = true;
                         }
-                        li(StringResolver.GetString(2080220875));
+                        ShowPage(StringResolver.GetString(2080220875));
                     }
                     else if (button == StringResolver.GetString(2080225666) || key == StringResolver.GetString(2080226113))
                     {
                         if (rowIndex < lastRow)
                         {
-                            if (iz.Visible)
+                            if (nearestGrid.Visible)
                             {
-                                iz.CurrentCell = iz.Rows[rowIndex + 1].Cells[0];
+                                nearestGrid.CurrentCell = nearestGrid.Rows[rowIndex + 1].Cells[0];
                             }
-                            else if (ja.Visible)
+                            else if (nearestFrequencyGrid.Visible)
                             {
-                                ja.CurrentCell = ja.Rows[rowIndex + 1].Cells[0];
+                                nearestFrequencyGrid.CurrentCell = nearestFrequencyGrid.Rows[rowIndex + 1].Cells[0];
                             }
                         }
                     }
@@ -1055,106 +1055,106 @@ public sealed partial class MapMainForm : System.Windows.Forms.Form
                     {
                         if (rowIndex > 0)
                         {
-                            if (iz.Visible)
+                            if (nearestGrid.Visible)
                             {
-                                iz.CurrentCell = iz.Rows[rowIndex - 1].Cells[0];
+                                nearestGrid.CurrentCell = nearestGrid.Rows[rowIndex - 1].Cells[0];
                             }
-                            else if (ja.Visible)
+                            else if (nearestFrequencyGrid.Visible)
                             {
-                                ja.CurrentCell = ja.Rows[rowIndex - 1].Cells[0];
+                                nearestFrequencyGrid.CurrentCell = nearestFrequencyGrid.Rows[rowIndex - 1].Cells[0];
                             }
                         }
                     }
                     else if (button == StringResolver.GetString(2080227002) || key == StringResolver.GetString(2080225394))
                     {
                         // Each of these four commands is active only when its label is non-empty.
-                        // kv takes one of two texts, chosen by cw, and lq reloads the list for the
+                        // nearestTitleLabel takes one of two texts, chosen by titles, and ListNearest reloads the list for the
                         // matching category.
-                        if (fm.Text != string.Empty)
+                        if (leftLabel6.Text != string.Empty)
                         {
-                            if (cw == StringResolver.GetString(2080220533))
+                            if (titles == StringResolver.GetString(2080220533))
                             {
-                                kv.Text = StringResolver.GetString(2080227190);
+                                nearestTitleLabel.Text = StringResolver.GetString(2080227190);
                             }
                             else
                             {
-                                kv.Text = StringResolver.GetString(2080227085);
+                                nearestTitleLabel.Text = StringResolver.GetString(2080227085);
                             }
-                            lq(StringResolver.GetString(2080219978));
+                            ListNearest(StringResolver.GetString(2080219978));
                         }
                     }
                     else if (button == StringResolver.GetString(2080225619) || key == StringResolver.GetString(2080225283))
                     {
-                        if (fn.Text != string.Empty)
+                        if (rightLabel1.Text != string.Empty)
                         {
-                            if (cw == StringResolver.GetString(2080220533))
+                            if (titles == StringResolver.GetString(2080220533))
                             {
-                                kv.Text = StringResolver.GetString(2080226169);
+                                nearestTitleLabel.Text = StringResolver.GetString(2080226169);
                             }
                             else
                             {
-                                kv.Text = StringResolver.GetString(2080226074);
+                                nearestTitleLabel.Text = StringResolver.GetString(2080226074);
                             }
-                            lq(StringResolver.GetString(2080220006));
+                            ListNearest(StringResolver.GetString(2080220006));
                         }
                     }
                     else if (button == StringResolver.GetString(2080225640) || key == StringResolver.GetString(2080225296))
                     {
-                        if (fo.Text != string.Empty)
+                        if (rightLabel2.Text != string.Empty)
                         {
-                            if (cw == StringResolver.GetString(2080220533))
+                            if (titles == StringResolver.GetString(2080220533))
                             {
-                                kv.Text = StringResolver.GetString(2080226111);
+                                nearestTitleLabel.Text = StringResolver.GetString(2080226111);
                             }
                             else
                             {
-                                kv.Text = StringResolver.GetString(2080226256);
+                                nearestTitleLabel.Text = StringResolver.GetString(2080226256);
                             }
-                            lq(StringResolver.GetString(2080219984));
+                            ListNearest(StringResolver.GetString(2080219984));
                         }
                     }
                     else if (button == StringResolver.GetString(2080225537) || key == StringResolver.GetString(2080225313))
                     {
-                        if (fp.Text != string.Empty)
+                        if (rightLabel3.Text != string.Empty)
                         {
-                            if (cw == StringResolver.GetString(2080220533))
+                            if (titles == StringResolver.GetString(2080220533))
                             {
-                                kv.Text = StringResolver.GetString(2080226293);
+                                nearestTitleLabel.Text = StringResolver.GetString(2080226293);
                             }
                             else
                             {
-                                kv.Text = StringResolver.GetString(2080226185);
+                                nearestTitleLabel.Text = StringResolver.GetString(2080226185);
                             }
-                            lq(StringResolver.GetString(2080226602));
+                            ListNearest(StringResolver.GetString(2080226602));
                         }
                     }
                     else if (button == StringResolver.GetString(2080227123) || key == StringResolver.GetString(2080225717))
                     {
-                        if (ew.Text != string.Empty)
+                        if (leftLabel1.Text != string.Empty)
                         {
-                            // Cell 2 of the selected ja row holds the frequency. It is sent to
-                            // an.ud with a fixed prefix. ut formats the two prefixes here, and un
-                            // formats the third. These commands read ja even when iz is visible,
-                            // and they rely on the label check to allow them only when ja is
+                            // Cell 2 of the selected nearestFrequencyGrid row holds the frequency. It is sent to
+                            // simLink.Send with a fixed prefix. FormatVhf formats the two prefixes here, and FormatAdf
+                            // formats the third. These commands read nearestFrequencyGrid even when nearestGrid is visible,
+                            // and they rely on the label check to allow them only when nearestFrequencyGrid is
                             // active.
-                            double frequency = double.Parse(ja.Rows[rowIndex].Cells[2].FormattedValue.ToString());
-                            an.ud(StringResolver.GetString(2080226221) + ut(frequency));
+                            double frequency = double.Parse(nearestFrequencyGrid.Rows[rowIndex].Cells[2].FormattedValue.ToString());
+                            simLink.Send(StringResolver.GetString(2080226221) + FormatVhf(frequency));
                         }
                     }
                     else if (button == StringResolver.GetString(2080227275) || key == StringResolver.GetString(2080226236))
                     {
-                        if (ex.Text != string.Empty)
+                        if (leftLabel2.Text != string.Empty)
                         {
-                            double frequency = double.Parse(ja.Rows[rowIndex].Cells[2].FormattedValue.ToString());
-                            an.ud(StringResolver.GetString(2080225868) + ut(frequency));
+                            double frequency = double.Parse(nearestFrequencyGrid.Rows[rowIndex].Cells[2].FormattedValue.ToString());
+                            simLink.Send(StringResolver.GetString(2080225868) + FormatVhf(frequency));
                         }
                     }
                     else if (button == StringResolver.GetString(2080227299) || key == StringResolver.GetString(2080225349))
                     {
-                        if (ey.Text != string.Empty)
+                        if (leftLabel3.Text != string.Empty)
                         {
-                            double frequency = double.Parse(ja.Rows[rowIndex].Cells[2].FormattedValue.ToString());
-                            an.ud(StringResolver.GetString(2080225887) + un(frequency));
+                            double frequency = double.Parse(nearestFrequencyGrid.Rows[rowIndex].Cells[2].FormattedValue.ToString());
+                            simLink.Send(StringResolver.GetString(2080225887) + FormatAdf(frequency));
                         }
                     }
                 }

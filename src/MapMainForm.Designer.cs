@@ -8,19 +8,19 @@ public sealed partial class MapMainForm
     private PerpetuumSoft.Instrumentation.Windows.Forms.Widget diagram;
     private TatukGIS.NDK.WinForms.TGIS_ViewerWnd mapViewer;
     private Panel waypointPanel, pickerPanel, nearestPanel;
-    private DataGridView it, js, jx, kj, iz, ja;
-    private System.Windows.Forms.Label iw, kq, iy, ix, ko, kp, kr, ki, kh, kv;
-    private Timer ed;
+    private DataGridView waypointGrid, routeGrid, legGrid, pointGrid, nearestGrid, nearestFrequencyGrid;
+    private System.Windows.Forms.Label waypointSearchLabel, waypointPendingLabel, waypointsByIdentLabel, waypointsByNameLabel, categoryLabel, pointSearchLabel, pointPendingLabel, pointsByIdentLabel, pointsByNameLabel, nearestTitleLabel;
+    private Timer mapTimer;
     // The soft-key labels on the bezel.
-    private PerpetuumSoft.Instrumentation.Model.Label ew, ex, ey, fa, fl, fm, fn, fo, fp, ff, fg, fi;
+    private PerpetuumSoft.Instrumentation.Model.Label leftLabel1, leftLabel2, leftLabel3, leftLabel4, leftLabel5, leftLabel6, rightLabel1, rightLabel2, rightLabel3, rightLabel4, rightLabel5, rightLabel6;
 
     protected override void Dispose(bool disposing)
     {
         if (disposing)
         {
-            if (an != null)
+            if (simLink != null)
             {
-                an.Stop();
+                simLink.Stop();
             }
             components.Dispose();
         }
@@ -32,18 +32,18 @@ public sealed partial class MapMainForm
         components = new System.ComponentModel.Container();
         diagram = new PerpetuumSoft.Instrumentation.Windows.Forms.Widget { Dock = DockStyle.Fill, BackColor = Color.Black };
         diagram.Elements.Add(new Element { Name = "frame", Bounds = new Rectangle(0, 0, 800, 490) });
-        ew = SoftKey(2080227123, 0, 0);
-        ex = SoftKey(2080227275, 0, 1);
-        ey = SoftKey(2080227299, 0, 2);
-        fa = SoftKey(2080227219, 0, 3);
-        fl = SoftKey(2080226981, 0, 4);
-        fm = SoftKey(2080227002, 0, 5);
-        fn = SoftKey(2080225619, 1, 0);
-        fo = SoftKey(2080225640, 1, 1);
-        fp = SoftKey(2080225537, 1, 2);
-        ff = SoftKey(2080226827, 1, 3);
-        fg = SoftKey(2080226848, 1, 4);
-        fi = SoftKey(2080227038, 1, 5);
+        leftLabel1 = SoftKey(2080227123, 0, 0);
+        leftLabel2 = SoftKey(2080227275, 0, 1);
+        leftLabel3 = SoftKey(2080227299, 0, 2);
+        leftLabel4 = SoftKey(2080227219, 0, 3);
+        leftLabel5 = SoftKey(2080226981, 0, 4);
+        leftLabel6 = SoftKey(2080227002, 0, 5);
+        rightLabel1 = SoftKey(2080225619, 1, 0);
+        rightLabel2 = SoftKey(2080225640, 1, 1);
+        rightLabel3 = SoftKey(2080225537, 1, 2);
+        rightLabel4 = SoftKey(2080226827, 1, 3);
+        rightLabel5 = SoftKey(2080226848, 1, 4);
+        rightLabel6 = SoftKey(2080227038, 1, 5);
         Key(2080227243, StringResolver.GetString(2080220875), 0, 8);
         Key(2080226883, StringResolver.GetString(2080226608), 1, 8);
         Key(2080226907, StringResolver.GetString(2080226422), 2, 8);
@@ -62,36 +62,36 @@ public sealed partial class MapMainForm
         Rectangle screen = new Rectangle(180, 50, 440, 360);
         mapViewer = new TatukGIS.NDK.WinForms.TGIS_ViewerWnd { Bounds = screen };
         waypointPanel = ScreenPanel(screen);
-        iw = TextLabel(waypointPanel, 0);
-        kq = TextLabel(waypointPanel, 1);
-        iy = TextLabel(waypointPanel, 2);
-        iy.Text = StringResolver.GetString(2080227167);
-        ix = TextLabel(waypointPanel, 3);
-        ix.Text = StringResolver.GetString(2080226162);
-        ix.Visible = false;
-        it = Grid(waypointPanel);
-        js = Grid(ScreenPanel(screen));
-        jx = Grid(ScreenPanel(screen));
+        waypointSearchLabel = TextLabel(waypointPanel, 0);
+        waypointPendingLabel = TextLabel(waypointPanel, 1);
+        waypointsByIdentLabel = TextLabel(waypointPanel, 2);
+        waypointsByIdentLabel.Text = StringResolver.GetString(2080227167);
+        waypointsByNameLabel = TextLabel(waypointPanel, 3);
+        waypointsByNameLabel.Text = StringResolver.GetString(2080226162);
+        waypointsByNameLabel.Visible = false;
+        waypointGrid = Grid(waypointPanel);
+        routeGrid = Grid(ScreenPanel(screen));
+        legGrid = Grid(ScreenPanel(screen));
         pickerPanel = ScreenPanel(screen);
-        ko = TextLabel(pickerPanel, 0);
-        ko.Text = StringResolver.GetString(2080219978);
-        kp = TextLabel(pickerPanel, 1);
-        kr = TextLabel(pickerPanel, 2);
-        ki = TextLabel(pickerPanel, 3);
-        ki.Text = StringResolver.GetString(2080227167);
-        kh = TextLabel(pickerPanel, 4);
-        kh.Text = StringResolver.GetString(2080226162);
-        kh.Visible = false;
-        kj = Grid(pickerPanel);
+        categoryLabel = TextLabel(pickerPanel, 0);
+        categoryLabel.Text = StringResolver.GetString(2080219978);
+        pointSearchLabel = TextLabel(pickerPanel, 1);
+        pointPendingLabel = TextLabel(pickerPanel, 2);
+        pointsByIdentLabel = TextLabel(pickerPanel, 3);
+        pointsByIdentLabel.Text = StringResolver.GetString(2080227167);
+        pointsByNameLabel = TextLabel(pickerPanel, 4);
+        pointsByNameLabel.Text = StringResolver.GetString(2080226162);
+        pointsByNameLabel.Visible = false;
+        pointGrid = Grid(pickerPanel);
         nearestPanel = ScreenPanel(screen);
-        kv = TextLabel(nearestPanel, 0);
-        kv.Width = 300;
-        iz = Grid(nearestPanel);
-        ja = Grid(nearestPanel);
+        nearestTitleLabel = TextLabel(nearestPanel, 0);
+        nearestTitleLabel.Width = 300;
+        nearestGrid = Grid(nearestPanel);
+        nearestFrequencyGrid = Grid(nearestPanel);
         diagram.Controls.Add(mapViewer);
 
-        ed = new Timer(components) { Interval = 1000 };
-        ed.Tick += ed_Tick;
+        mapTimer = new Timer(components) { Interval = 1000 };
+        mapTimer.Tick += mapTimer_Tick;
         diagram.MouseDown += HandleMouseDown;
 
         FormBorderStyle = FormBorderStyle.None;

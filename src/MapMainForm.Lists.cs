@@ -11,8 +11,8 @@ public sealed partial class MapMainForm
 {
     // navdata.csv in the column order of the grids: Ident, Name, Lat, Lon, Type, Freq.
     private readonly DataTable navData = new DataTable();
-    private string ih = string.Empty;
-    private int dx, dw;
+    private string pendingKey = string.Empty;
+    private int pointCount, nearestCount;
 
     private void LoadNavData()
     {
@@ -31,25 +31,25 @@ public sealed partial class MapMainForm
                 cells[5].Length == 0 ? (object)DBNull.Value : double.Parse(cells[5], CultureInfo.InvariantCulture));
         }
         // Columns of its own, so that the grid keeps them, and their sort, when it is first shown.
-        it.AutoGenerateColumns = false;
+        waypointGrid.AutoGenerateColumns = false;
         foreach (DataColumn column in navData.Columns)
         {
-            it.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = column.ColumnName, HeaderText = column.ColumnName });
+            waypointGrid.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = column.ColumnName, HeaderText = column.ColumnName });
         }
-        it.DataSource = navData;
-        it.Sort(it.Columns[0], System.ComponentModel.ListSortDirection.Ascending);
+        waypointGrid.DataSource = navData;
+        waypointGrid.Sort(waypointGrid.Columns[0], System.ComponentModel.ListSortDirection.Ascending);
     }
 
     /// <summary>Selects the first waypoint whose ident starts with text.</summary>
-    private void lr(string text)
+    private void SelectByIdent(string text)
     {
-        SelectFirst(it, 0, text);
+        SelectFirst(waypointGrid, 0, text);
     }
 
     /// <summary>Selects the first waypoint whose name starts with text.</summary>
-    private void ls(string text)
+    private void SelectByName(string text)
     {
-        SelectFirst(it, 1, text);
+        SelectFirst(waypointGrid, 1, text);
     }
 
     private static void SelectFirst(DataGridView grid, int column, string text)
@@ -65,24 +65,24 @@ public sealed partial class MapMainForm
     }
 
     /// <summary>A one-letter or one-digit key becomes the pending character of the search.</summary>
-    private void lj(string button, string key)
+    private void EnterCharacter(string button, string key)
     {
         if (key.Length == 1 && char.IsLetterOrDigit(key[0]))
         {
-            if (layerName == StringResolver.GetString(2080226608))
+            if (pageName == StringResolver.GetString(2080226608))
             {
-                kq.Text = key;
+                waypointPendingLabel.Text = key;
             }
             else
             {
-                kr.Text = key;
+                pointPendingLabel.Text = key;
             }
-            ih = key;
+            pendingKey = key;
         }
     }
 
     /// <summary>The ident of the nearest point within radiusKm, or "".</summary>
-    private string ux(double lat, double lon, double radiusKm)
+    private string FindNearest(double lat, double lon, double radiusKm)
     {
         string nearest = string.Empty;
         double best = radiusKm;
@@ -98,22 +98,22 @@ public sealed partial class MapMainForm
         return nearest;
     }
 
-    /// <summary>Lists the points of a category whose filter column starts with kp, sorted by it.</summary>
-    private void ln(string category, string filter)
+    /// <summary>Lists the points of a category whose filter column starts with the search text, sorted by it.</summary>
+    private void ListPoints(string category, string filter)
     {
         DataTable points = navData.Clone();
         foreach (DataRow row in navData.Rows.Cast<DataRow>()
-            .Where(r => (string)r[4] == category && r[filter].ToString().StartsWith(kp.Text, StringComparison.OrdinalIgnoreCase))
+            .Where(r => (string)r[4] == category && r[filter].ToString().StartsWith(pointSearchLabel.Text, StringComparison.OrdinalIgnoreCase))
             .OrderBy(r => r[filter].ToString(), StringComparer.Ordinal))
         {
             points.ImportRow(row);
         }
-        kj.DataSource = points;
-        dx = points.Rows.Count;
+        pointGrid.DataSource = points;
+        pointCount = points.Rows.Count;
     }
 
     /// <summary>The nearest 20 points of a category from the aircraft, with frequencies for VOR and NDB.</summary>
-    private void lq(string category)
+    private void ListNearest(string category)
     {
         bool tuned = category == StringResolver.GetString(2080220006) || category == StringResolver.GetString(2080219984);
         DataTable nearest = new DataTable();
@@ -127,7 +127,7 @@ public sealed partial class MapMainForm
         nearest.Columns.Add("Lat", typeof(double));
         nearest.Columns.Add("Lon", typeof(double));
         foreach (var point in navData.Rows.Cast<DataRow>().Where(r => (string)r[4] == category)
-            .Select(r => new { Row = r, Distance = GeoMath.HaversineDistance(bv, bw, (double)r[2], (double)r[3]) })
+            .Select(r => new { Row = r, Distance = GeoMath.HaversineDistance(aircraftLat, aircraftLon, (double)r[2], (double)r[3]) })
             .OrderBy(p => p.Distance).Take(20))
         {
             DataRow row = point.Row;
@@ -141,38 +141,38 @@ public sealed partial class MapMainForm
             cells.Add(row[3]);
             nearest.Rows.Add(cells.ToArray());
         }
-        DataGridView grid = tuned ? ja : iz;
+        DataGridView grid = tuned ? nearestFrequencyGrid : nearestGrid;
         grid.DataSource = nearest;
-        iz.Visible = !tuned;
-        ja.Visible = tuned;
-        dw = nearest.Rows.Count;
+        nearestGrid.Visible = !tuned;
+        nearestFrequencyGrid.Visible = tuned;
+        nearestCount = nearest.Rows.Count;
         bool vor = category == StringResolver.GetString(2080220006);
-        ew.Text = vor ? StringResolver.GetString(2080226221) : string.Empty;
-        ex.Text = vor ? StringResolver.GetString(2080225868) : string.Empty;
-        ey.Text = category == StringResolver.GetString(2080219984) ? StringResolver.GetString(2080225887) : string.Empty;
+        leftLabel1.Text = vor ? StringResolver.GetString(2080226221) : string.Empty;
+        leftLabel2.Text = vor ? StringResolver.GetString(2080225868) : string.Empty;
+        leftLabel3.Text = category == StringResolver.GetString(2080219984) ? StringResolver.GetString(2080225887) : string.Empty;
     }
 
     /// <summary>A VHF frequency in MHz.</summary>
-    private string ut(double frequency)
+    private string FormatVhf(double frequency)
     {
         return frequency.ToString("0.00", CultureInfo.InvariantCulture);
     }
 
     /// <summary>An ADF frequency in kHz.</summary>
-    private string un(double frequency)
+    private string FormatAdf(double frequency)
     {
         return frequency.ToString("0", CultureInfo.InvariantCulture);
     }
 
     /// <summary>Clears the route layer and ends the direct-to.</summary>
-    private void mg()
+    private void ClearDirectTo()
     {
-        co.Clear();
-        hx = false;
+        routeLayer.Clear();
+        directToActive = false;
     }
 
     /// <summary>Draws the direct-to line with its two names.</summary>
-    private void li(string fromName, string toName, double fromLat, double fromLon, double toLat, double toLon, TGIS_LayerVector layer)
+    private void DrawDirectTo(string fromName, string toName, double fromLat, double fromLon, double toLat, double toLon, TGIS_LayerVector layer)
     {
         layer.AddLine(new TGIS_Point(fromLon, fromLat), new TGIS_Point(toLon, toLat));
         layer.AddPoint(new TGIS_Point(fromLon, fromLat), fromName);
@@ -180,9 +180,9 @@ public sealed partial class MapMainForm
     }
 
     /// <summary>Shows the direct-to's target, course and distance as the nav readout.</summary>
-    private void li(double fromLat, double fromLon, double toLat, double toLon)
+    private void ShowDirectToReadout(double fromLat, double fromLon, double toLat, double toLon)
     {
-        ey.Text = ch + " " + GeoMath.InitialBearing(fromLat, fromLon, toLat, toLon).ToString("000", CultureInfo.InvariantCulture)
+        leftLabel3.Text = directToName + " " + GeoMath.InitialBearing(fromLat, fromLon, toLat, toLon).ToString("000", CultureInfo.InvariantCulture)
             + "° " + GeoMath.HaversineDistance(fromLat, fromLon, toLat, toLon).ToString("0.0", CultureInfo.InvariantCulture) + " km";
     }
 }

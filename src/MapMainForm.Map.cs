@@ -13,23 +13,22 @@ public sealed partial class MapMainForm
     // The range of each zoom level in km: zooming in (a higher level) shows less.
     private static readonly double[] ZoomRanges = { 200, 100, 50, 20, 10, 5, 2 };
 
-    private string layerName = string.Empty;
-    private bool du;
+    private string pageName = string.Empty;
+    private bool ready;
     private bool dragDisabled;
-    // Aircraft latitude, longitude and heading.
-    private double bv, bw, cn;
-    private int cm;
-    private bool ft;
-    private string cu, cw;
-    private bool dr, dp, dq, dk, dm, dl, dn;
-    private TGIS_LayerVector ei, ek, ej, el, eh, en, em, eg, ef, eo, co, ownShip;
-    // Direct-to: target cf, cg, ch and start cj, ck, ci.
-    private bool hx;
-    private double cf, cg, cj, ck;
-    private string ch = string.Empty, ci = string.Empty;
-    private bool hy, ga;
-    private string hz = string.Empty, ia = string.Empty;
-    private SimLink an;
+    private double aircraftLat, aircraftLon, aircraftHeading;
+    private int zoomLevel;
+    private bool northUp;
+    private string chartFile, titles;
+    private bool chartShown, rangeRingShown, headingLineShown, airportsShown, vorShown, ndbShown, intersectionsShown;
+    private TGIS_LayerVector rangeRingLayer, rangeRingLabelLayer, headingLineLayer, headingLineLabelLayer;
+    private TGIS_LayerVector airportSymbolLayer, airportIdentLayer, airportNameLayer, vorLayer, ndbLayer, intersectionLayer, routeLayer, ownShip;
+    private bool directToActive;
+    private double directToLat, directToLon, directFromLat, directFromLon;
+    private string directToName = string.Empty, directFromName = string.Empty;
+    private bool routeActive, readoutUnderlined;
+    private string activeRouteId = string.Empty, navigationMode = string.Empty;
+    private SimLink simLink;
 
     [DllImport("user32.dll")]
     private static extern bool ReleaseCapture();
@@ -41,37 +40,37 @@ public sealed partial class MapMainForm
     {
         InitializeComponent();
         string section = StringResolver.GetString(2080219323);
-        cm = int.Parse(IniFiles.ReadInstrumentIni(section, StringResolver.GetString(2080223926), "2"));
-        ft = bool.Parse(IniFiles.ReadInstrumentIni(StringResolver.GetString(2080220875), StringResolver.GetString(2080220035), "True"));
-        cu = IniFiles.ReadInstrumentIni(section, "Chart", StringResolver.GetString(2080219660));
-        cw = IniFiles.ReadInstrumentIni(section, "Titles", StringResolver.GetString(2080220533));
+        zoomLevel = int.Parse(IniFiles.ReadInstrumentIni(section, StringResolver.GetString(2080223926), "2"));
+        northUp = bool.Parse(IniFiles.ReadInstrumentIni(StringResolver.GetString(2080220875), StringResolver.GetString(2080220035), "True"));
+        chartFile = IniFiles.ReadInstrumentIni(section, "Chart", StringResolver.GetString(2080219660));
+        titles = IniFiles.ReadInstrumentIni(section, "Titles", StringResolver.GetString(2080220533));
         dragDisabled = bool.Parse(IniFiles.ReadInstrumentIni(section, "DragDisabled", "False"));
         LoadNavData();
         LoadRoutes();
         BuildLayers();
-        an = new SimLink(IniFiles.ReadInstrumentIni(section, "SimHost", "127.0.0.1"),
+        simLink = new SimLink(IniFiles.ReadInstrumentIni(section, "SimHost", "127.0.0.1"),
             int.Parse(IniFiles.ReadInstrumentIni(section, "SimPort", "5150")),
-            line => HandleCommand(layerName, string.Empty, line));
-        an.Start();
-        ed.Start();
-        li(cm);
-        li(StringResolver.GetString(2080220875));
-        du = true;
+            line => HandleCommand(pageName, string.Empty, line));
+        simLink.Start();
+        mapTimer.Start();
+        ApplyZoom(zoomLevel);
+        ShowPage(StringResolver.GetString(2080220875));
+        ready = true;
     }
 
-    private void ed_Tick(object sender, EventArgs e)
+    private void mapTimer_Tick(object sender, EventArgs e)
     {
-        bv = an.Latitude;
-        bw = an.Longitude;
-        cn = an.Heading;
-        if (ft)
+        aircraftLat = simLink.Latitude;
+        aircraftLon = simLink.Longitude;
+        aircraftHeading = simLink.Heading;
+        if (northUp)
         {
-            li(bv, bw, 0.0d, true);
-            li(bv, bw, cn, true, false);
+            ShowPosition(aircraftLat, aircraftLon, 0.0d, true);
+            ShowPosition(aircraftLat, aircraftLon, aircraftHeading, true, false);
         }
         else
         {
-            li(bv, bw, cn, true);
+            ShowPosition(aircraftLat, aircraftLon, aircraftHeading, true);
         }
         RefreshDisplay();
     }
@@ -83,7 +82,7 @@ public sealed partial class MapMainForm
     }
 
     /// <summary>Shows a page with its soft-key labels and loads what it lists.</summary>
-    private void li(string page)
+    private void ShowPage(string page)
     {
         string map = StringResolver.GetString(2080220875);
         string route = StringResolver.GetString(2080226422);
@@ -92,95 +91,95 @@ public sealed partial class MapMainForm
         string edit = StringResolver.GetString(2080226355);
         string nearest = StringResolver.GetString(2080227172);
         bool picker = page == routeAdd || page == direct;
-        layerName = page;
+        pageName = page;
         mapViewer.Visible = page == map;
         waypointPanel.Visible = page == StringResolver.GetString(2080226608);
-        js.Parent.Visible = page == route;
-        jx.Parent.Visible = page == edit;
+        routeGrid.Parent.Visible = page == route;
+        legGrid.Parent.Visible = page == edit;
         pickerPanel.Visible = picker;
         nearestPanel.Visible = page == nearest;
-        foreach (PerpetuumSoft.Instrumentation.Model.Label label in new[] { ew, ex, ey, fa, fl, fm, fn, fo, fp, ff, fg, fi })
+        foreach (PerpetuumSoft.Instrumentation.Model.Label label in new[] { leftLabel1, leftLabel2, leftLabel3, leftLabel4, leftLabel5, leftLabel6, rightLabel1, rightLabel2, rightLabel3, rightLabel4, rightLabel5, rightLabel6 })
         {
             label.Text = string.Empty;
         }
         if (page == map || page == nearest)
         {
-            fm.Text = StringResolver.GetString(2080219978);
-            fn.Text = StringResolver.GetString(2080220006);
-            fo.Text = StringResolver.GetString(2080219984);
-            fp.Text = StringResolver.GetString(2080226602);
+            leftLabel6.Text = StringResolver.GetString(2080219978);
+            rightLabel1.Text = StringResolver.GetString(2080220006);
+            rightLabel2.Text = StringResolver.GetString(2080219984);
+            rightLabel3.Text = StringResolver.GetString(2080226602);
         }
         if (page != edit && !picker)
         {
-            ff.Text = direct;
+            rightLabel4.Text = direct;
         }
         if (page == map)
         {
-            if (cu != StringResolver.GetString(2080219660))
+            if (chartFile != StringResolver.GetString(2080219660))
             {
-                ew.Text = "CHART";
+                leftLabel1.Text = "CHART";
             }
-            if (!dr)
+            if (!chartShown)
             {
-                fa.Text = ft ? StringResolver.GetString(2080226680) : StringResolver.GetString(2080226573);
+                leftLabel4.Text = northUp ? StringResolver.GetString(2080226680) : StringResolver.GetString(2080226573);
             }
-            fl.Text = "RING";
-            if (hx)
+            leftLabel5.Text = "RING";
+            if (directToActive)
             {
-                fg.Text = "CLEAR";
-                li(cj, ck, cf, cg);
+                rightLabel5.Text = "CLEAR";
+                ShowDirectToReadout(directFromLat, directFromLon, directToLat, directToLon);
             }
-            else if (hy)
+            else if (routeActive)
             {
-                ey.Text = ia + " " + RouteRow(hz)["Name"];
+                leftLabel3.Text = navigationMode + " " + RouteRow(activeRouteId)["Name"];
             }
         }
         else if (page == StringResolver.GetString(2080226608))
         {
-            fg.Text = "SORT";
+            rightLabel5.Text = "SORT";
         }
         else if (page == route)
         {
-            dy = js.Rows.Count;
-            if (hy)
+            routeCount = routeGrid.Rows.Count;
+            if (routeActive)
             {
-                fm.Text = "STOP";
+                leftLabel6.Text = "STOP";
             }
             else
             {
-                fl.Text = StringResolver.GetString(2080226314);
+                leftLabel5.Text = StringResolver.GetString(2080226314);
             }
-            if (!hy || js.CurrentRow == null || hz != js.CurrentRow.Cells[0].Value.ToString())
+            if (!routeActive || routeGrid.CurrentRow == null || activeRouteId != routeGrid.CurrentRow.Cells[0].Value.ToString())
             {
-                fi.Text = StringResolver.GetString(2080226343);
-                fg.Text = StringResolver.GetString(2080226349);
+                rightLabel6.Text = StringResolver.GetString(2080226343);
+                rightLabel5.Text = StringResolver.GetString(2080226349);
             }
         }
         else if (page == edit)
         {
-            fg.Text = StringResolver.GetString(2080226349);
-            fi.Text = StringResolver.GetString(2080226508);
-            ln(ib);
+            rightLabel5.Text = StringResolver.GetString(2080226349);
+            rightLabel6.Text = StringResolver.GetString(2080226508);
+            ListLegs(editedRouteId);
         }
         else if (picker)
         {
-            fg.Text = "SORT";
+            rightLabel5.Text = "SORT";
             if (page == routeAdd)
             {
-                ff.Text = "SAVE";
-                fi.Text = dv == StringResolver.GetString(2080226464) ? StringResolver.GetString(2080226514) : StringResolver.GetString(2080226508);
+                rightLabel4.Text = "SAVE";
+                rightLabel6.Text = pickerMode == StringResolver.GetString(2080226464) ? StringResolver.GetString(2080226514) : StringResolver.GetString(2080226508);
             }
             else
             {
-                ff.Text = direct;
-                fi.Text = map;
+                rightLabel4.Text = direct;
+                rightLabel6.Text = map;
             }
-            ln(ko.Text, kh.Visible ? StringResolver.GetString(2080226162) : StringResolver.GetString(2080227167));
+            ListPoints(categoryLabel.Text, pointsByNameLabel.Visible ? StringResolver.GetString(2080226162) : StringResolver.GetString(2080227167));
         }
         else if (page == nearest)
         {
-            kv.Text = cw == StringResolver.GetString(2080220533) ? StringResolver.GetString(2080227190) : StringResolver.GetString(2080227085);
-            lq(StringResolver.GetString(2080219978));
+            nearestTitleLabel.Text = titles == StringResolver.GetString(2080220533) ? StringResolver.GetString(2080227190) : StringResolver.GetString(2080227085);
+            ListNearest(StringResolver.GetString(2080219978));
         }
         RefreshDisplay();
     }
@@ -205,23 +204,23 @@ public sealed partial class MapMainForm
         {
             graticule.AddLine(new TGIS_Point(Math.Floor(minLon) - 2, lat), new TGIS_Point(Math.Ceiling(maxLon) + 2, lat));
         }
-        mapViewer.Add(new TGIS_LayerPixel(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, cu),
+        mapViewer.Add(new TGIS_LayerPixel(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, chartFile),
             new TGIS_Extent(minLon, minLat, maxLon, maxLat)) { Name = "chart", Active = false });
-        eh = CategoryLayer(2080219978, -1, Color.Cyan);
-        en = CategoryLayer(2080219978, 0, Color.Cyan);
-        em = CategoryLayer(2080219978, 1, Color.Cyan);
-        eg = CategoryLayer(2080220006, 0, Color.Lime);
-        ef = CategoryLayer(2080219984, 0, Color.Orange);
-        eo = CategoryLayer(2080226602, 0, Color.Yellow);
-        ei = Layer("ring", Color.White);
-        ek = Layer("ring label", Color.White);
-        ej = Layer("heading line", Color.White);
-        el = Layer("heading label", Color.White);
-        foreach (TGIS_LayerVector layer in new[] { ei, ek, ej, el })
+        airportSymbolLayer = CategoryLayer(2080219978, -1, Color.Cyan);
+        airportIdentLayer = CategoryLayer(2080219978, 0, Color.Cyan);
+        airportNameLayer = CategoryLayer(2080219978, 1, Color.Cyan);
+        vorLayer = CategoryLayer(2080220006, 0, Color.Lime);
+        ndbLayer = CategoryLayer(2080219984, 0, Color.Orange);
+        intersectionLayer = CategoryLayer(2080226602, 0, Color.Yellow);
+        rangeRingLayer = Layer("ring", Color.White);
+        rangeRingLabelLayer = Layer("ring label", Color.White);
+        headingLineLayer = Layer("heading line", Color.White);
+        headingLineLabelLayer = Layer("heading label", Color.White);
+        foreach (TGIS_LayerVector layer in new[] { rangeRingLayer, rangeRingLabelLayer, headingLineLayer, headingLineLabelLayer })
         {
             layer.Active = false;
         }
-        co = Layer("route", Color.Magenta);
+        routeLayer = Layer("route", Color.Magenta);
         ownShip = Layer("own ship", Color.White);
     }
 
@@ -247,34 +246,34 @@ public sealed partial class MapMainForm
     }
 
     /// <summary>Applies a zoom level round the aircraft and rebuilds the ring and heading line.</summary>
-    private void li(int level)
+    private void ApplyZoom(int level)
     {
         double range = ZoomRanges[level];
-        double[] north = GeoMath.DestinationPoint(bv, bw, 0, range, MapConfig.earth);
-        double[] east = GeoMath.DestinationPoint(bv, bw, 90, range, MapConfig.earth);
-        mapViewer.VisibleExtent = new TGIS_Extent(2 * bw - east[1], 2 * bv - north[0], east[1], north[0]);
+        double[] north = GeoMath.DestinationPoint(aircraftLat, aircraftLon, 0, range, MapConfig.earth);
+        double[] east = GeoMath.DestinationPoint(aircraftLat, aircraftLon, 90, range, MapConfig.earth);
+        mapViewer.VisibleExtent = new TGIS_Extent(2 * aircraftLon - east[1], 2 * aircraftLat - north[0], east[1], north[0]);
         string label = range.ToString(CultureInfo.InvariantCulture) + " km";
         TGIS_Point[] ring = new TGIS_Point[37];
         for (int i = 0; i < ring.Length; i++)
         {
-            double[] point = GeoMath.DestinationPoint(bv, bw, i * 10, range, MapConfig.earth);
+            double[] point = GeoMath.DestinationPoint(aircraftLat, aircraftLon, i * 10, range, MapConfig.earth);
             ring[i] = new TGIS_Point(point[1], point[0]);
         }
-        double[] end = GeoMath.DestinationPoint(bv, bw, cn, range, MapConfig.earth);
-        foreach (TGIS_LayerVector layer in new[] { ei, ek, ej, el })
+        double[] end = GeoMath.DestinationPoint(aircraftLat, aircraftLon, aircraftHeading, range, MapConfig.earth);
+        foreach (TGIS_LayerVector layer in new[] { rangeRingLayer, rangeRingLabelLayer, headingLineLayer, headingLineLabelLayer })
         {
             layer.Clear();
         }
-        ei.AddLine(ring);
-        ek.AddPoint(ring[0], label);
-        ej.AddLine(new TGIS_Point(bw, bv), new TGIS_Point(end[1], end[0]));
-        el.AddPoint(new TGIS_Point(end[1], end[0]), label);
+        rangeRingLayer.AddLine(ring);
+        rangeRingLabelLayer.AddPoint(ring[0], label);
+        headingLineLayer.AddLine(new TGIS_Point(aircraftLon, aircraftLat), new TGIS_Point(end[1], end[0]));
+        headingLineLabelLayer.AddPoint(new TGIS_Point(end[1], end[0]), label);
         mapViewer.Invalidate();
     }
 
-    private void li(double lat, double lon, double angle, bool center)
+    private void ShowPosition(double lat, double lon, double angle, bool center)
     {
-        li(lat, lon, angle, center, true);
+        ShowPosition(lat, lon, angle, center, true);
     }
 
     /// <summary>
@@ -282,19 +281,19 @@ public sealed partial class MapMainForm
     /// angle points up (track up); without it the map stays (north up). center keeps the map,
     /// the ring and the heading line round the aircraft.
     /// </summary>
-    private void li(double lat, double lon, double angle, bool center, bool rotateMap)
+    private void ShowPosition(double lat, double lon, double angle, bool center, bool rotateMap)
     {
         if (rotateMap)
         {
             mapViewer.RotationAngle = angle;
         }
-        double[] nose = GeoMath.DestinationPoint(lat, lon, angle, ZoomRanges[cm] / 8, MapConfig.earth);
+        double[] nose = GeoMath.DestinationPoint(lat, lon, angle, ZoomRanges[zoomLevel] / 8, MapConfig.earth);
         ownShip.Clear();
         ownShip.AddPoint(new TGIS_Point(lon, lat), null);
         ownShip.AddLine(new TGIS_Point(lon, lat), new TGIS_Point(nose[1], nose[0]));
         if (center)
         {
-            li(cm);
+            ApplyZoom(zoomLevel);
         }
     }
 }

@@ -9,8 +9,8 @@ public sealed partial class MapMainForm
 {
     // Tables Route (Id, Name, Legs, Distance) and Leg (Seq, Ident, Lat, Lon, Course, Distance, Total, RouteId).
     private readonly DataSet routeData = new DataSet("Routes");
-    private int dy, dz;
-    private string ib = string.Empty, dv = string.Empty, ic = string.Empty;
+    private int routeCount, legCount;
+    private string editedRouteId = string.Empty, pickerMode = string.Empty, insertAfterLeg = string.Empty;
 
     private static string RoutesPath
     {
@@ -36,8 +36,8 @@ public sealed partial class MapMainForm
         {
             routeData.ReadXml(RoutesPath);
         }
-        js.DataSource = routes;
-        dy = routes.Rows.Count;
+        routeGrid.DataSource = routes;
+        routeCount = routes.Rows.Count;
     }
 
     private DataRow RouteRow(string routeId)
@@ -51,8 +51,8 @@ public sealed partial class MapMainForm
         return routeData.Tables["Leg"].Rows.Cast<DataRow>().Where(r => (string)r["RouteId"] == routeId).OrderBy(r => (int)r["Seq"]).ToList();
     }
 
-    /// <summary>Adds a new empty route as the last row of js.</summary>
-    private void lr()
+    /// <summary>Adds a new empty route as the last row of routeGrid.</summary>
+    private void AddRoute()
     {
         int id = 1;
         foreach (DataRow row in routeData.Tables["Route"].Rows)
@@ -60,13 +60,13 @@ public sealed partial class MapMainForm
             id = Math.Max(id, int.Parse((string)row["Id"]) + 1);
         }
         routeData.Tables["Route"].Rows.Add(id.ToString(), string.Empty, 0, 0.0d);
-        dy = js.Rows.Count;
+        routeCount = routeGrid.Rows.Count;
     }
 
     /// <summary>Deletes a route and its legs, unless it is the active route.</summary>
-    private void lj(string routeId)
+    private void DeleteRoute(string routeId)
     {
-        if (hy && hz == routeId)
+        if (routeActive && activeRouteId == routeId)
         {
             return;
         }
@@ -77,11 +77,11 @@ public sealed partial class MapMainForm
         RouteRow(routeId).Delete();
         routeData.AcceptChanges();
         routeData.WriteXml(RoutesPath);
-        dy = js.Rows.Count;
+        routeCount = routeGrid.Rows.Count;
     }
 
     /// <summary>Renumbers the legs 1..n and computes each one's course, distance and total from the previous leg.</summary>
-    private void lk(string routeId)
+    private void ComputeLegs(string routeId)
     {
         List<DataRow> legs = Legs(routeId);
         double total = 0;
@@ -102,7 +102,7 @@ public sealed partial class MapMainForm
     }
 
     /// <summary>Updates the route's row from its legs and saves the routes.</summary>
-    private void ll(string routeId)
+    private void SaveRoute(string routeId)
     {
         List<DataRow> legs = Legs(routeId);
         DataRow route = RouteRow(routeId);
@@ -113,53 +113,53 @@ public sealed partial class MapMainForm
     }
 
     /// <summary>Reloads the route list and selects a route.</summary>
-    private void lm(string routeId)
+    private void SelectRoute(string routeId)
     {
-        dy = js.Rows.Count;
-        foreach (System.Windows.Forms.DataGridViewRow row in js.Rows)
+        routeCount = routeGrid.Rows.Count;
+        foreach (System.Windows.Forms.DataGridViewRow row in routeGrid.Rows)
         {
             if (row.Cells[0].Value.ToString() == routeId)
             {
-                js.CurrentCell = row.Cells[0];
+                routeGrid.CurrentCell = row.Cells[0];
             }
         }
     }
 
-    /// <summary>Lists a route's legs in jx.</summary>
-    private void ln(string routeId)
+    /// <summary>Lists a route's legs in legGrid.</summary>
+    private void ListLegs(string routeId)
     {
         DataTable legs = routeData.Tables["Leg"].Clone();
         foreach (DataRow leg in Legs(routeId))
         {
             legs.ImportRow(leg);
         }
-        jx.DataSource = legs;
-        dz = legs.Rows.Count;
+        legGrid.DataSource = legs;
+        legCount = legs.Rows.Count;
     }
 
     /// <summary>Draws the route's legs into the route layer.</summary>
-    private void li(string routeId, bool draw)
+    private void DrawRoute(string routeId, bool draw)
     {
         if (draw)
         {
             List<DataRow> legs = Legs(routeId);
             TGIS_Point[] points = legs.Select(leg => new TGIS_Point((double)leg["Lon"], (double)leg["Lat"])).ToArray();
-            co.AddLine(points);
+            routeLayer.AddLine(points);
             for (int i = 0; i < points.Length; i++)
             {
-                co.AddPoint(points[i], (string)legs[i]["Ident"]);
+                routeLayer.AddPoint(points[i], (string)legs[i]["Ident"]);
             }
         }
     }
 
     /// <summary>Appends a leg to a route.</summary>
-    private void li(string routeId, string ident, string lat, string lon)
+    private void AppendLeg(string routeId, string ident, string lat, string lon)
     {
         routeData.Tables["Leg"].Rows.Add(Legs(routeId).Count + 1, ident, double.Parse(lat), double.Parse(lon), 0.0d, 0.0d, 0.0d, routeId);
     }
 
     /// <summary>Inserts a leg after leg number after; a route with no legs takes it first.</summary>
-    private void li(string routeId, string after, string ident, string lat, string lon)
+    private void InsertLeg(string routeId, string after, string ident, string lat, string lon)
     {
         int seq;
         int.TryParse(after, out seq);
@@ -174,7 +174,7 @@ public sealed partial class MapMainForm
     }
 
     /// <summary>Deletes a leg, then renumbers, lists and saves the route.</summary>
-    private void li(string routeId, string seq)
+    private void DeleteLeg(string routeId, string seq)
     {
         foreach (DataRow leg in Legs(routeId))
         {
@@ -184,8 +184,8 @@ public sealed partial class MapMainForm
             }
         }
         routeData.AcceptChanges();
-        lk(routeId);
-        ln(routeId);
-        ll(routeId);
+        ComputeLegs(routeId);
+        ListLegs(routeId);
+        SaveRoute(routeId);
     }
 }

@@ -79,7 +79,7 @@ public sealed partial class MapMainForm : System.Windows.Forms.Form
 		{
 			// Reached only when the element name matches one of the button names above, so the
 			// name passed on is always a known command.
-			this.HandleCommand(layerName, _tempElement.Name, string.Empty);
+			this.HandleCommand(pageName, _tempElement.Name, string.Empty);
 			// Redraw after the command so the panel and map show its effect before the map is
 			// unlocked.
 			RefreshDisplay();

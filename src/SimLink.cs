@@ -49,7 +49,7 @@ public sealed class SimLink
     }
 
     /// <summary>Sends one command line to the simulator, or drops it while unconnected.</summary>
-    public void ud(string command)
+    public void Send(string command)
     {
         lock (gate)
         {

@@ -11,7 +11,7 @@ public class BezelTests
         {
             Assert.Equal("2080220875", gps.Page);
             Assert.True(gps.Get<Control>("mapViewer").Visible);
-            Assert.Equal("2080219978", gps.Label("fm"));
+            Assert.Equal("2080219978", gps.Label("leftLabel6"));
         }
     }
 
@@ -22,18 +22,18 @@ public class BezelTests
         {
             gps.Click(2080226883);
             Assert.Equal("2080226608", gps.Page);
-            Assert.True(gps.Get<Control>("it").Visible);
-            Assert.Equal(string.Empty, gps.Label("fm"));
+            Assert.True(gps.Get<Control>("waypointGrid").Visible);
+            Assert.Equal(string.Empty, gps.Label("leftLabel6"));
             gps.Click(2080226907);
             Assert.Equal("2080226422", gps.Page);
-            Assert.Equal("2080226314", gps.Label("fl"));
+            Assert.Equal("2080226314", gps.Label("leftLabel5"));
             gps.Click(2080226931);
             Assert.Equal("2080227172", gps.Page);
             gps.Click(2080227243);
             Assert.Equal("2080220875", gps.Page);
             gps.Click(2080226827);
             Assert.Equal("2080227104", gps.Page);
-            Assert.True(gps.Get<Control>("kj").Visible);
+            Assert.True(gps.Get<Control>("pointGrid").Visible);
         }
     }
 

@@ -64,7 +64,7 @@ internal sealed class Gps : IDisposable
     public void At(double lat, double lon, double heading = 0)
     {
         Send(FormattableString.Invariant($"{lat} {lon} {heading}"));
-        Until(() => Get<double>("bv") == lat && Get<double>("bw") == lon && Get<double>("cn") == heading);
+        Until(() => Get<double>("aircraftLat") == lat && Get<double>("aircraftLon") == lon && Get<double>("aircraftHeading") == heading);
     }
 
     /// <summary>Runs the program's message loop until the condition holds, for ten seconds at most.</summary>
@@ -78,7 +78,7 @@ internal sealed class Gps : IDisposable
         Assert.True(condition());
     }
 
-    public string Page { get { return Get<string>("layerName"); } }
+    public string Page { get { return Get<string>("pageName"); } }
 
     public T Get<T>(string name)
     {

@@ -18,18 +18,18 @@ public class MapTests
         {
             gps.Click(2080225574);
             gps.Click(2080225574);
-            Assert.Equal(6, gps.Get<int>("cm"));
+            Assert.Equal(6, gps.Get<int>("zoomLevel"));
         }
         Assert.Equal("6", IniFiles.ReadInstrumentIni("2080219323", "2080223926", null));
         using (Gps gps = new Gps(true))
         {
-            Assert.Equal(6, gps.Get<int>("cm"));
+            Assert.Equal(6, gps.Get<int>("zoomLevel"));
             TGIS_Extent closest = gps.Get<TGIS_ViewerWnd>("mapViewer").VisibleExtent;
             for (int i = 0; i < 7; i++)
             {
                 gps.Click(2080225589);
             }
-            Assert.Equal(0, gps.Get<int>("cm"));
+            Assert.Equal(0, gps.Get<int>("zoomLevel"));
             Assert.Equal(100, gps.Get<TGIS_ViewerWnd>("mapViewer").VisibleExtent.YMax / closest.YMax, 0);
         }
         Assert.Equal("0", IniFiles.ReadInstrumentIni("2080219323", "2080223926", null));
@@ -42,20 +42,20 @@ public class MapTests
         {
             TGIS_LayerAbstract chart = gps.Get<TGIS_ViewerWnd>("mapViewer").Items[1];
             gps.Click(2080227219);
-            Assert.False(gps.Get<bool>("ft"));
+            Assert.False(gps.Get<bool>("northUp"));
             gps.Click(2080227123);
             Assert.True(chart.Active);
-            Assert.True(gps.Get<bool>("ft"));
-            Assert.Equal(string.Empty, gps.Label("fa"));
+            Assert.True(gps.Get<bool>("northUp"));
+            Assert.Equal(string.Empty, gps.Label("leftLabel4"));
             gps.Click(2080227219);
-            Assert.True(gps.Get<bool>("ft"));
+            Assert.True(gps.Get<bool>("northUp"));
             gps.Click(2080227123);
             Assert.False(chart.Active);
-            Assert.Equal("2080226680", gps.Label("fa"));
+            Assert.Equal("2080226680", gps.Label("leftLabel4"));
         }
         using (Gps gps = new Gps(false, "Chart=2080219660"))
         {
-            Assert.Equal(string.Empty, gps.Label("ew"));
+            Assert.Equal(string.Empty, gps.Label("leftLabel1"));
             gps.Click(2080227123);
             Assert.False(gps.Get<TGIS_ViewerWnd>("mapViewer").Items[1].Active);
         }
@@ -69,14 +69,14 @@ public class MapTests
             gps.At(51.47, -0.46, 90);
             Assert.Equal(0, gps.Get<TGIS_ViewerWnd>("mapViewer").RotationAngle);
             gps.Click(2080227219);
-            Assert.Equal("2080226573", gps.Label("fa"));
+            Assert.Equal("2080226573", gps.Label("leftLabel4"));
             Assert.Equal(90, gps.Get<TGIS_ViewerWnd>("mapViewer").RotationAngle);
         }
         Assert.Equal("False", IniFiles.ReadInstrumentIni("2080220875", "2080220035", null));
         using (Gps gps = new Gps(true))
         {
-            Assert.False(gps.Get<bool>("ft"));
-            Assert.Equal("2080226573", gps.Label("fa"));
+            Assert.False(gps.Get<bool>("northUp"));
+            Assert.Equal("2080226573", gps.Label("leftLabel4"));
         }
     }
 
@@ -86,20 +86,20 @@ public class MapTests
         using (Gps gps = new Gps())
         {
             int[] keys = { 2080227002, 2080225619, 2080225640, 2080225537 };
-            string[] layers = { "eh", "eg", "ef", "eo" };
+            string[] layers = { "airportSymbolLayer", "vorLayer", "ndbLayer", "intersectionLayer" };
             for (int i = 0; i < keys.Length; i++)
             {
                 gps.Click(keys[i]);
                 Assert.False(gps.Get<TGIS_LayerVector>(layers[i]).Active);
                 Assert.NotEmpty(gps.Get<TGIS_LayerVector>(layers[i]).Points);
             }
-            Assert.False(gps.Get<TGIS_LayerVector>("en").Active);
-            Assert.False(gps.Get<TGIS_LayerVector>("em").Active);
-            string[] shown = { "ei ek", "ej el", string.Empty };
+            Assert.False(gps.Get<TGIS_LayerVector>("airportIdentLayer").Active);
+            Assert.False(gps.Get<TGIS_LayerVector>("airportNameLayer").Active);
+            string[] shown = { "rangeRingLayer rangeRingLabelLayer", "headingLineLayer headingLineLabelLayer", string.Empty };
             foreach (string expected in shown)
             {
                 gps.Click(2080226981);
-                Assert.Equal(expected, string.Join(" ", new[] { "ei", "ek", "ej", "el" }.Where(l => gps.Get<TGIS_LayerVector>(l).Active)));
+                Assert.Equal(expected, string.Join(" ", new[] { "rangeRingLayer", "rangeRingLabelLayer", "headingLineLayer", "headingLineLabelLayer" }.Where(l => gps.Get<TGIS_LayerVector>(l).Active)));
             }
         }
     }
@@ -116,7 +116,7 @@ public class MapTests
             Assert.Equal(-0.4, (extent.XMin + extent.XMax) / 2, 3);
             Assert.Equal(-0.4, gps.Get<TGIS_LayerVector>("ownShip").Points[0].Key.X);
             gps.Send("2080225695");
-            gps.Until(() => gps.Get<int>("cm") == 3);
+            gps.Until(() => gps.Get<int>("zoomLevel") == 3);
         }
     }
 
@@ -127,7 +127,7 @@ public class MapTests
         TcpListener simulator = new TcpListener(IPAddress.Loopback, 0);
         simulator.Start();
         SimLink link = new SimLink("127.0.0.1", ((IPEndPoint)simulator.LocalEndpoint).Port, keys.Add);
-        link.ud("dropped while unconnected");
+        link.Send("dropped while unconnected");
         link.Start();
         using (TcpClient program = simulator.AcceptTcpClient())
         {
@@ -139,7 +139,7 @@ public class MapTests
             }
             Assert.Equal(new[] { "K", "1 2" }, keys);
             Assert.Equal(-2.5, link.Longitude);
-            link.ud("tune");
+            link.Send("tune");
             Assert.Equal("tune", new StreamReader(program.GetStream()).ReadLine());
         }
         link.Stop();

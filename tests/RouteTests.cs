@@ -7,7 +7,7 @@ public class RouteTests
     private static string Legs(Gps gps)
     {
         string legs = string.Empty;
-        foreach (DataGridViewRow row in gps.Get<DataGridView>("jx").Rows)
+        foreach (DataGridViewRow row in gps.Get<DataGridView>("legGrid").Rows)
         {
             legs += row.Cells[0].Value + ":" + row.Cells[1].Value + ":" + row.Cells[6].Value + " ";
         }
@@ -39,9 +39,9 @@ public class RouteTests
             NewRoute(gps, 0, 1, 2);
             Assert.Equal("2080226355", gps.Page);
             Assert.Equal("1:EGGW:0 2:EGKK:81.8 3:EGLC:125", Legs(gps));
-            Assert.Equal("171", gps.Get<DataGridView>("jx").Rows[1].Cells[4].Value.ToString());
+            Assert.Equal("171", gps.Get<DataGridView>("legGrid").Rows[1].Cells[4].Value.ToString());
             gps.Click(2080226907);
-            DataGridViewRow route = gps.Get<DataGridView>("js").CurrentRow;
+            DataGridViewRow route = gps.Get<DataGridView>("routeGrid").CurrentRow;
             Assert.Equal("EGGW-EGLC 3 125", route.Cells[1].Value + " " + route.Cells[2].Value + " " + route.Cells[3].Value);
         }
         using (Gps gps = new Gps(true))
@@ -59,7 +59,7 @@ public class RouteTests
         {
             NewRoute(gps);
             gps.Click(2080226873);
-            Assert.Equal("2080226514", gps.Label("fi"));
+            Assert.Equal("2080226514", gps.Label("rightLabel6"));
             gps.Click(2080227038);
             Assert.Equal("2080226355", gps.Page);
             Assert.Equal("1:EGGW:0", Legs(gps));
@@ -84,7 +84,7 @@ public class RouteTests
             gps.Click(2080225666);
             gps.Click(2080226848);
             Assert.Equal("1:EGGW:0 2:EGLC:50.4", Legs(gps));
-            Assert.Equal(2, gps.Get<int>("dz"));
+            Assert.Equal(2, gps.Get<int>("legCount"));
         }
     }
 
@@ -97,26 +97,26 @@ public class RouteTests
             NewRoute(gps, 2, 1);
             gps.Click(2080226907);
             gps.Click(2080225782);
-            Assert.Equal("1", gps.Get<DataGridView>("js").CurrentRow.Cells[0].Value);
+            Assert.Equal("1", gps.Get<DataGridView>("routeGrid").CurrentRow.Cells[0].Value);
             gps.Click(2080226981);
             Assert.Equal("2080220875", gps.Page);
-            Assert.Equal(2, gps.Get<TGIS_LayerVector>("co").Points.Count);
-            Assert.Equal("2080220742 EGGW-EGKK", gps.Label("ey"));
+            Assert.Equal(2, gps.Get<TGIS_LayerVector>("routeLayer").Points.Count);
+            Assert.Equal("2080220742 EGGW-EGKK", gps.Label("leftLabel3"));
             gps.Click(2080226907);
-            Assert.Equal(string.Empty, gps.Label("fl"));
-            Assert.Equal(string.Empty, gps.Label("fi"));
+            Assert.Equal(string.Empty, gps.Label("leftLabel5"));
+            Assert.Equal(string.Empty, gps.Label("rightLabel6"));
             gps.Click(2080226848);
-            Assert.Equal(2, gps.Get<int>("dy"));
+            Assert.Equal(2, gps.Get<int>("routeCount"));
             gps.Click(2080225666);
-            Assert.Equal("2080226343", gps.Label("fi"));
+            Assert.Equal("2080226343", gps.Label("rightLabel6"));
             gps.Click(2080225782);
-            Assert.Equal(string.Empty, gps.Label("fg"));
+            Assert.Equal(string.Empty, gps.Label("rightLabel5"));
             gps.Click(2080227002);
-            Assert.False(gps.Get<bool>("hy"));
-            Assert.Equal("2080226314", gps.Label("fl"));
-            Assert.Empty(gps.Get<TGIS_LayerVector>("co").Lines);
+            Assert.False(gps.Get<bool>("routeActive"));
+            Assert.Equal("2080226314", gps.Label("leftLabel5"));
+            Assert.Empty(gps.Get<TGIS_LayerVector>("routeLayer").Lines);
             gps.Click(2080226848);
-            Assert.Equal(1, gps.Get<int>("dy"));
+            Assert.Equal(1, gps.Get<int>("routeCount"));
         }
     }
 }
