@@ -35,8 +35,7 @@ public sealed partial class MapMainForm : System.Windows.Forms.Form
                         // inclusive. For example, zoomLevel = 6 stays at 6, and the value 6 is still
                         // written to the ini file and applied again. The value is written to the
                         // ini file before zoomLevel is updated, so a restart resumes at the new level.
-                        int level = zoomLevel;
-                        level = level + 1;
+                        int level = zoomLevel + 1;
                         if (level > 6)
                         {
                             level = 6;
@@ -49,8 +48,7 @@ public sealed partial class MapMainForm : System.Windows.Forms.Form
                     {
                         // This steps the zoom level down by one, with a floor of 0. For example,
                         // zoomLevel = 0 stays at 0 and is rewritten.
-                        int level = zoomLevel;
-                        level = level - 1;
+                        int level = zoomLevel - 1;
                         if (level < 0)
                         {
                             level = 0;
@@ -310,15 +308,9 @@ public sealed partial class MapMainForm : System.Windows.Forms.Form
                         // and longitude, and cell 0 is the name. double.Parse uses the current
                         // culture and throws on text it cannot read.
                         ClearDirectTo();
-                        double targetLat = 0.0d;
-                        double targetLon = 0.0d;
-                        string targetName = string.Empty;
-                        targetLat = double.Parse(waypointGrid.Rows[rowIndex].Cells[2].FormattedValue.ToString());
-                        targetLon = double.Parse(waypointGrid.Rows[rowIndex].Cells[3].FormattedValue.ToString());
-                        targetName = waypointGrid.Rows[rowIndex].Cells[0].FormattedValue.ToString();
-                        directToLat = targetLat;
-                        directToLon = targetLon;
-                        directToName = targetName;
+                        directToLat = double.Parse(waypointGrid.Rows[rowIndex].Cells[2].FormattedValue.ToString());
+                        directToLon = double.Parse(waypointGrid.Rows[rowIndex].Cells[3].FormattedValue.ToString());
+                        directToName = waypointGrid.Rows[rowIndex].Cells[0].FormattedValue.ToString();
                         // The start point is the current position (aircraftLat, aircraftLon). directFromName is cleared before
                         // DrawDirectTo and ShowDirectToReadout use it. directToActive is set only after the route has been built.
                         directFromLat = aircraftLat;
@@ -863,19 +855,13 @@ public sealed partial class MapMainForm : System.Windows.Forms.Form
                         if (rightLabel4.Text != string.Empty)
                         {
                             ClearDirectTo();
-                            double targetLat = 0.0d;
-                            double targetLon = 0.0d;
-                            string targetName = string.Empty;
                             // Direct-to only runs when a row is selected. ClearDirectTo has already cleared
                             // the previous route at this point even if no row is selected.
                             if (pointGrid.SelectedRows.Count > 0)
                             {
-                                targetLat = double.Parse(pointGrid.CurrentRow.Cells[2].Value.ToString());
-                                targetLon = double.Parse(pointGrid.CurrentRow.Cells[3].Value.ToString());
-                                targetName = pointGrid.CurrentRow.Cells[0].Value.ToString();
-                                directToLat = targetLat;
-                                directToLon = targetLon;
-                                directToName = targetName;
+                                directToLat = double.Parse(pointGrid.CurrentRow.Cells[2].Value.ToString());
+                                directToLon = double.Parse(pointGrid.CurrentRow.Cells[3].Value.ToString());
+                                directToName = pointGrid.CurrentRow.Cells[0].Value.ToString();
                                 directFromLat = aircraftLat;
                                 directFromLon = aircraftLon;
                                 directFromName = string.Empty;

@@ -13,7 +13,7 @@ public sealed partial class MapMainForm : Form
     private delegate TGIS_Point PointFactory(double lat, double lon);
     private delegate void IndexHandler(int alt);
     private delegate void NotifyHandler();
-    private delegate void HandleCommandDelegate(string onlinecid, string casign, string freq);
+    private delegate void HandleCommandDelegate(string page, string button, string key);
     private delegate void ValueTripleHandler(double distance, double heading, double speed);
     private delegate void SimpleHandler();
     private delegate void ActionHandler();
