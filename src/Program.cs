@@ -14,13 +14,13 @@ public static class GeoMath
     public static double HaversineDistance(double lat_a, double lng_a, double lat_b, double lng_b)
     {
         double R = 6372.8;    //地球半径(km)
-        double radLat1 = ToRadians(lat_b - lat_a);
-        double radLon1 = ToRadians(lng_b - lng_a);
+        double dLat = ToRadians(lat_b - lat_a);
+        double dLon = ToRadians(lng_b - lng_a);
         lat_a = ToRadians(lat_a);
         lat_b = ToRadians(lat_b);
         // Haversine term; two points one degree of latitude apart give about 111.2 km with R =
         // 6372.8.
-        double x = Math.Sin(radLat1 / 2) * Math.Sin(radLat1 / 2) + Math.Sin(radLon1 / 2) * Math.Sin(radLon1 / 2) * Math.Cos(lat_a) * Math.Cos(lat_b);
+        double x = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) + Math.Sin(dLon / 2) * Math.Sin(dLon / 2) * Math.Cos(lat_a) * Math.Cos(lat_b);
         double y = 2 * Math.Asin(Math.Sqrt(x));
         return (R * y);
     }
@@ -30,20 +30,18 @@ public static class GeoMath
     /// <returns>方位角 单位 度</returns>
     public static double InitialBearing(double lat_a, double lng_a, double lat_b, double lng_b)
     {
-        // radLat holds the longitude difference, as the bearing formula needs.
-        double radLat = ToRadians(lng_b - lng_a);
-        double radLng = ToRadians(lat_b - lat_a);
+        double dLon = ToRadians(lng_b - lng_a);
         lat_a = ToRadians(lat_a);
         lat_b = ToRadians(lat_b);
-        double dsin = Math.Sin(radLat) * Math.Cos(lat_b);
-        double dcos = Math.Cos(lat_a) * Math.Sin(lat_b) - Math.Sin(lat_a) * Math.Cos(lat_b) * Math.Cos(radLat);
-        double gps2Ag = ToDegrees(Math.Atan2(dsin, dcos));
+        double dsin = Math.Sin(dLon) * Math.Cos(lat_b);
+        double dcos = Math.Cos(lat_a) * Math.Sin(lat_b) - Math.Sin(lat_a) * Math.Cos(lat_b) * Math.Cos(dLon);
+        double bearing = ToDegrees(Math.Atan2(dsin, dcos));
         // Maps the -180..180 range of atan2 onto 0..360, so -90 becomes 270.
-        if (gps2Ag < 0)
-        { return 180d + (180d + gps2Ag); }
+        if (bearing < 0)
+        { return 180d + (180d + bearing); }
         else
         {
-            return gps2Ag;//地理方位角
+            return bearing;//地理方位角
         }
     }
     public static double ToRadians(double d)
@@ -56,25 +54,25 @@ public static class GeoMath
         return d * 57.2957795;
     }
 
-	public static double[] DestinationPoint(double lat, double lon, double brng, double dis_km, string world_or_earth)
+	public static double[] DestinationPoint(double lat, double lon, double brng, double distance, string world_or_earth)
     {
-        // world_or_earth must equal one of the two constants, otherwise Dis stays 0. dis_km is
+        // world_or_earth must equal one of the two constants, otherwise radius stays 0. distance is
         // read in that radius's unit: miles for world, kilometres for earth.
-        double Dis = 0;//Earth radius(mile or km)
+        double radius = 0;//Earth radius(mile or km)
         if (world_or_earth == MapConfig.world)
         {
-            Dis = 3959;//(Earth radius mile)
+            radius = 3959;//(Earth radius mile)
         }
         else if (world_or_earth == MapConfig.earth)
         {
-            Dis = 6371;//(Earth radius km)
+            radius = 6371;//(Earth radius km)
         }
-        double lat2 = ToDegrees(Math.Asin((Math.Sin((ToRadians(lat)))) * (Math.Cos(dis_km / Dis))
-                                 + (Math.Cos(ToRadians(lat))) * (Math.Sin(dis_km / Dis)) * (Math.Cos(ToRadians(brng))))
+        double lat2 = ToDegrees(Math.Asin((Math.Sin((ToRadians(lat)))) * (Math.Cos(distance / radius))
+                                 + (Math.Cos(ToRadians(lat))) * (Math.Sin(distance / radius)) * (Math.Cos(ToRadians(brng))))
                            );
         double lon2 = ToDegrees(ToRadians(lon) + Math.Atan2(Math.Sin(ToRadians(brng))
-                           * Math.Sin(dis_km / Dis) * Math.Cos(ToRadians(lat)),
-                             Math.Cos(dis_km / Dis) - Math.Sin(ToRadians(lat))
+                           * Math.Sin(distance / radius) * Math.Cos(ToRadians(lat)),
+                             Math.Cos(distance / radius) - Math.Sin(ToRadians(lat))
                            * Math.Sin(ToRadians(lat2))));
         // Returns latitude then longitude in degrees; longitude is not wrapped into -180..180.
         return new double[] { lat2, lon2 };
